@@ -1,0 +1,44 @@
+namespace EasyAzure.SqlAzure
+{
+    /// <summary>
+    /// Holds one row of sys.sql_logins as text; the date fields are whatever ToString gives on the
+    /// client, not a fixed format.
+    /// </summary>
+    public class SqlAzureLogin
+    {
+        private string _loginName;
+        private string _language;
+        private string _createDate;
+        private string _modifyDate;
+
+        #region Instance Properties
+
+
+        public string LoginName
+        {
+            get { return _loginName; }
+            set { _loginName = value; }
+        }
+
+        public string Language
+        {
+            get { return _language; }
+            set { _language = value; }
+        }
+
+        public string CreateDate
+        {
+            get { return _createDate; }
+            set { _createDate = value; }
+        }
+
+        public string ModifyDate
+        {
+            get { return _modifyDate; }
+            set { _modifyDate = value; }
+        }
+
+
+        #endregion
+    }
+}
