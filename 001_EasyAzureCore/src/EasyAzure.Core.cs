@@ -2,6 +2,7 @@ namespace EasyAzure.Core
 {
     using System;
     using System.Collections.Generic;
+    using System.Configuration;
     using System.Net;
     using System.Security.Cryptography.X509Certificates;
     using System.IO;
@@ -82,10 +83,9 @@ namespace EasyAzure.Core
 
             // The body is written before the try. A WebException raised while opening the request
             // stream, such as a connection failure, is not turned into a WAException and
-            // propagates as it is. A null HttpPostData makes BinaryWriter.Write throw
-            // ArgumentNullException.
+            // propagates as it is. A null HttpPostData sends an empty body.
             BinaryWriter writer = new BinaryWriter(HttpRequest.GetRequestStream());
-            writer.Write(HttpPostData);
+            writer.Write(HttpPostData ?? new byte[0]);
             writer.Close();
 
             try
@@ -137,9 +137,9 @@ namespace EasyAzure.Core
             HttpRequest.ContentType = "application/xml";
 
             // The body is written before the try, so stream-opening failures here are not turned
-            // into a WAException. A null HttpPostData makes BinaryWriter.Write throw.
+            // into a WAException. A null HttpPostData sends an empty body.
             BinaryWriter writer = new BinaryWriter(HttpRequest.GetRequestStream());
-            writer.Write(HttpPostData);
+            writer.Write(HttpPostData ?? new byte[0]);
             writer.Close();
 
             try
@@ -229,6 +229,12 @@ namespace EasyAzure.Core
         #region Private Methods
         private static HttpWebRequest CreateHttpRequest(string Method, string Url, HttpHeader Headers, X509Certificate2 ManagementCert, TimeSpan Timeout)
         {
+            // A set ManagementURLPrefix takes the place of the scheme, host and port of both
+            // management endpoints, e.g. "http://127.0.0.1:8091".
+            string prefix = ConfigurationManager.AppSettings["ManagementURLPrefix"];
+            if (!string.IsNullOrEmpty(prefix))
+                Url = Url.Replace("https://management.core.windows.net", prefix.TrimEnd('/')).Replace("https://management.database.windows.net:8443", prefix.TrimEnd('/'));
+
             HttpWebRequest HttpRequest = HttpWebRequest.Create(Url) as HttpWebRequest;
             HttpRequest.Method = Method;
             // With KeepAlive off, every call opens its own connection and closes it after the
@@ -324,6 +330,46 @@ namespace EasyAzure.Core
             this.HttpStatusCode = HttpStatusCode;
             this.Code = Code;
             this.Error = Error;
+        }
+    }
+
+    /// <summary>
+    /// HttpStatusCode values of the errors that the providers raise locally, before any request is
+    /// sent. As WAException says, those carry 0.
+    /// </summary>
+    public class ERROR_CODE
+    {
+        public const int ERROR_AFFINITY_GROUP_IS_REQUIRED_WHEN_LOCATION_IS_EMPTY = 0;
+        public const int ERROR_CONFIGURATION_FILE_NAME_IS_REQUIRED = 0;
+        public const int ERROR_DEPLOYMENT_CONFIGURATION_FILE_NAME_IS_REQUIRED = 0;
+        public const int ERROR_DEPLOYMENT_LABEL_IS_REQUIRED = 0;
+        public const int ERROR_DEPLOYMENT_NAME_IS_REQUIRED = 0;
+        public const int ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED = 0;
+        public const int ERROR_DESCRIPTION_LENGTH_IS_OVER_1024_CHARACTERS = 0;
+        public const int ERROR_LABEL_IS_REQUIRED = 0;
+        public const int ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS = 0;
+        public const int ERROR_LOCATION_IS_REQUIRED_WHEN_AFFINITY_GROUP_IS_EMPTY = 0;
+        public const int ERROR_PACKAGE_URL_IS_REQUIRED = 0;
+        public const int ERROR_PRODUCTION_DEPLOYMENT_NAME_IS_REQUIRED = 0;
+        public const int ERROR_ROLE_INSTANCE_NAME_REQUIRED = 0;
+        public const int ERROR_SOURCE_DEPLOYMENT_NAME_IS_REQUIRED = 0;
+        public const int ERROR_STATUS_IS_REQUIRED = 0;
+        public const int ERROR_UPGRADE_DOMAIN_ID_REQUIRED = 0;
+    }
+
+    /// <summary>
+    /// Turns a listing returned as text into an XmlDocument. The text is read back as UTF-8 bytes,
+    /// as the temp-file load does, so a byte order mark kept in the text does not break it.
+    /// </summary>
+    public class Helper
+    {
+        public static XmlDocument ConvertXmlToDoucmentObject(string Xml)
+        {
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            using (MemoryStream ms = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Xml)))
+                xmlDoc.Load(ms);
+            return xmlDoc;
         }
     }
 
@@ -688,6 +734,9 @@ namespace EasyAzure.Core
     {
 
         string ListServers(out string RequestID);
+
+
+        string ListServersViaRP(out string RequestID);
 
 
         string Create(string ServerAdministratorName, string ServerAdministratorPassword, string Location, out string RequestID);

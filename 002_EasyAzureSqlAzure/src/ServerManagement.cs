@@ -27,6 +27,15 @@ namespace EasyAzure.SqlAzure
             return System.Text.Encoding.UTF8.GetString(net.PerformHttpGetRequest(endpointUrl, ServiceVersions.SQLAzure1_0, out RequestID)).Replace("\r\n", "").Trim();
         }
 
+        public string ListServersViaRP(out string RequestID)
+        {
+            // The listing through the resource provider of the core management endpoint answers in
+            // the 2010/12 namespace, unlike ListServers.
+            string endpointUrl = string.Format("https://management.core.windows.net/{0}/services/sqlservers/servers", _subscriptionID);
+            Network net = new Network(_managementCert);
+            return System.Text.Encoding.UTF8.GetString(net.PerformHttpGetRequest(endpointUrl, ServiceVersions.SQLAzure1_0, out RequestID)).Replace("\r\n", "").Trim();
+        }
+
         public string Create(string ServerAdministratorName, string ServerAdministratorPassword, string Location, out string RequestID)
         {
             string endpointUrl = string.Format("https://management.database.windows.net:8443/{0}/servers", _subscriptionID);

@@ -10,6 +10,7 @@ namespace EasyAzure.SqlAzure
         private string _language;
         private string _createDate;
         private string _modifyDate;
+        private string _password;
 
         #region Instance Properties
 
@@ -36,6 +37,12 @@ namespace EasyAzure.SqlAzure
         {
             get { return _modifyDate; }
             set { _modifyDate = value; }
+        }
+
+        public string Password
+        {
+            get { return _password; }
+            set { _password = value; }
         }
 
 

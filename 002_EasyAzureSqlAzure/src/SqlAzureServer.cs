@@ -10,6 +10,7 @@ namespace EasyAzure.SqlAzure
         private string _adminLoginName;
         private string _location;
         private string _firewallRules;
+        private string _password;
 
         #region Instance Properties
 
@@ -36,6 +37,12 @@ namespace EasyAzure.SqlAzure
         {
             get { return _firewallRules; }
             set { _firewallRules = value; }
+        }
+
+        public string Password
+        {
+            get { return _password; }
+            set { _password = value; }
         }
 
 

@@ -300,7 +300,7 @@ namespace EasyAzure.WindowsAzure
 
             if (string.IsNullOrEmpty(ProductionDeploymentName)) throw new WAException(ERROR_CODE.ERROR_PRODUCTION_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_PRODUCTION_DEPLOYMENT_NAME_IS_REQUIRED", "Production Deployment Name is required.");
             // The StagingDeploymentName parameter fills the SourceDeployment element below.
-            if (string.IsNullOrEmpty(StagingDeploymentName)) throw new WAException(ERROR_CODE.ERROR_SOURCE_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_SOURCE_DEPLOYMENT_NAME_IS_REQUIRED", "Package URL for deployment is required.");
+            if (string.IsNullOrEmpty(StagingDeploymentName)) throw new WAException(ERROR_CODE.ERROR_SOURCE_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_SOURCE_DEPLOYMENT_NAME_IS_REQUIRED", "Source Deployment Name is required.");
 
             //*********-----https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}", this._subscriptionID, HostName);

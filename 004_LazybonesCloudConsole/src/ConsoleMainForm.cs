@@ -139,7 +139,7 @@ namespace LazybonesCloudConsole
 
 
             // Load hosted services
-            xmldoc.LoadXml(Global.ServiceContext.HostingService.ListHosts(ref _requestID));
+            xmldoc.LoadXml(Global.ServiceContext.HostingService.ListHosts(out _requestID));
             // Every element in the management response lives in this namespace. Without the "s"
             // prefix in the XPath, nothing would match.
             nsmgr = new XmlNamespaceManager(xmldoc.NameTable);
@@ -162,7 +162,7 @@ namespace LazybonesCloudConsole
 
 
                 // Get further information (Retreive properties of this service)
-                xmldoc.LoadXml(Global.ServiceContext.HostingService.GetHostProperties(hostedService.SelectSingleNode("s:ServiceName", nsmgr).InnerText, true, ref _requestID));
+                xmldoc.LoadXml(Global.ServiceContext.HostingService.GetHostProperties(hostedService.SelectSingleNode("s:ServiceName", nsmgr).InnerText, true, out _requestID));
                 // xmldoc has just been reloaded with the properties document, so the prefix is
                 // bound again before querying it.
                 nsmgr = new XmlNamespaceManager(xmldoc.NameTable);
@@ -266,11 +266,11 @@ namespace LazybonesCloudConsole
                             {
                                 DeploymentInstance instanceEntity = new DeploymentInstance
                                 {
-                                    InstanceName = instance.SelectSingleNode("s:RoleName", nsmgr).InnerText,
-                                    RoleName = instance.SelectSingleNode("s:InstanceName", nsmgr).InnerText,
+                                    InstanceName = instance.SelectSingleNode("s:InstanceName", nsmgr).InnerText,
+                                    RoleName = instance.SelectSingleNode("s:RoleName", nsmgr).InnerText,
                                     Status = instance.SelectSingleNode("s:InstanceStatus", nsmgr).InnerText
                                 };
-                                TreeNode instanceNode = new TreeNode(instanceEntity.RoleName);
+                                TreeNode instanceNode = new TreeNode(instanceEntity.InstanceName);
                                 instanceNode.Tag = instanceEntity;
                                 parentInstanceNode.Nodes.Add(instanceNode);
                             }
@@ -306,7 +306,7 @@ namespace LazybonesCloudConsole
             // Load storage accounts and populate them to the treeview
             XmlDocument xmldoc = new XmlDocument();
             XmlNamespaceManager nsmgr = null;
-            xmldoc.LoadXml(Global.ServiceContext.StorageService.ListStorageAccounts(ref _requestID));
+            xmldoc.LoadXml(Global.ServiceContext.StorageService.ListStorageAccounts(out _requestID));
             nsmgr = new XmlNamespaceManager(xmldoc.NameTable);
             nsmgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
             XmlNodeList services = xmldoc.DocumentElement.SelectNodes("//s:StorageServices/s:StorageService", nsmgr);
@@ -318,7 +318,7 @@ namespace LazybonesCloudConsole
 
                 // Load service details
                 XmlDocument xmldetaildoc = new XmlDocument();
-                xmldetaildoc.LoadXml(Global.ServiceContext.StorageService.GetStorageAccountProperties(storageServicesNode.Text, ref _requestID));
+                xmldetaildoc.LoadXml(Global.ServiceContext.StorageService.GetStorageAccountProperties(storageServicesNode.Text, out _requestID));
                 XmlNamespaceManager detailnsmgr = new XmlNamespaceManager(xmldetaildoc.NameTable);
                 detailnsmgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
 
@@ -336,7 +336,7 @@ namespace LazybonesCloudConsole
 
 
                 // Load account key
-                xmldetaildoc.LoadXml(Global.ServiceContext.StorageService.GetStorageAccountKeys(storageServicesNode.Text, ref _requestID));
+                xmldetaildoc.LoadXml(Global.ServiceContext.StorageService.GetStorageAccountKeys(storageServicesNode.Text, out _requestID));
                 detailnsmgr = new XmlNamespaceManager(xmldetaildoc.NameTable);
                 detailnsmgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
                 // Both keys are read from a second call into the same document variable, so the
@@ -383,10 +383,10 @@ namespace LazybonesCloudConsole
             // call. The namespace bound at 1385 must match whichever branch runs here, or the
             // XPath at 1392 finds no servers.
             if (!string.IsNullOrEmpty(Global.ManagementURLPrefix))
-                xmldoc = EasyAzure.Core.Helper.ConvertXmlToDoucmentObject(Global.ServiceContext.SQLAzureService.ListServersViaRP(ref _requestID));
+                xmldoc = EasyAzure.Core.Helper.ConvertXmlToDoucmentObject(Global.ServiceContext.SQLAzureService.ListServersViaRP(out _requestID));
             else
             {
-                string strContent = Global.ServiceContext.SQLAzureService.ListServers(ref _requestID);
+                string strContent = Global.ServiceContext.SQLAzureService.ListServers(out _requestID);
 
                 // For unknown reason, I can't get the result XmlDcoument directly from the API. It's badly formed.
                 FileInfo fi = new FileInfo(Path.GetTempFileName());
@@ -724,7 +724,7 @@ namespace LazybonesCloudConsole
         private void EnumerateBlobDirectoryContainers(TreeNode TreeNodeParentContainer, CloudBlobDirectory BlobDirectory)
         {
             // Update the path in the treenode
-            string[] splitted = Path.GetDirectoryName(BlobDirectory.Uri.AbsolutePath).Split(new string[] { "%20", "\\" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] splitted = Path.GetDirectoryName(BlobDirectory.Uri.AbsolutePath).Split(new string[] { "%20", "\\", "/" }, StringSplitOptions.RemoveEmptyEntries);
 
 
             // Create node for directory
@@ -962,8 +962,8 @@ namespace LazybonesCloudConsole
             try
             {
                 HostedService srvEnt =(HostedService)tvHosting.SelectedNode.Tag;
-                // The service name and the entity's Configuration are both passed to DeleteHost.
-                Global.ServiceContext.HostingService.DeleteHost((tvHosting.SelectedNode.Tag as HostedService).ServiceName, srvEnt.Configuration, ref _requestID);
+                // Only the service name is passed to DeleteHost.
+                Global.ServiceContext.HostingService.DeleteHost(srvEnt.ServiceName, out _requestID);
                 MessageBox.Show("Specified Hosted Service is deleted successfully.", "Completed", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
 

@@ -260,9 +260,9 @@ namespace LazybonesCloudConsole.Dialogs
 
             // First suspend deployment
             if(slotDeletion)
-                Global.ServiceContext.HostingService.UpdateDeploymentStatusBySlot(_hostname, _deploymentSlot, "Suspended", ref _requestID);
+                Global.ServiceContext.HostingService.UpdateDeploymentStatusBySlot(_hostname, _deploymentSlot, "Suspended", out _requestID);
             else
-                Global.ServiceContext.HostingService.UpdateDeploymentStatusByName(_hostname, _deploymentName, "Suspended", ref _requestID);
+                Global.ServiceContext.HostingService.UpdateDeploymentStatusByName(_hostname, _deploymentName, "Suspended", out _requestID);
 
             // Monitor the tsak until complee
             XmlDocument xDoc = new XmlDocument();
@@ -277,7 +277,7 @@ namespace LazybonesCloudConsole.Dialogs
                 string trackDoc = null;
 
                 // _requestID now holds the ID written by the suspend call.
-                trackDoc = Global.ServiceContext.TrackingStateService.GetOperationStatus(_requestID, ref status);
+                trackDoc = Global.ServiceContext.TrackingStateService.GetOperationStatus(_requestID, out status);
                 xDoc.LoadXml(trackDoc);
                 ns = new XmlNamespaceManager(xDoc.NameTable);
                 ns.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
@@ -302,9 +302,9 @@ namespace LazybonesCloudConsole.Dialogs
 
             // The delete request is sent only after the suspend operation ended without "Failed".
             if(slotDeletion)
-                Global.ServiceContext.HostingService.DeleteDeploymentBySlot(_hostname, _deploymentSlot, ref _requestID);
+                Global.ServiceContext.HostingService.DeleteDeploymentBySlot(_hostname, _deploymentSlot, out _requestID);
             else
-                Global.ServiceContext.HostingService.DeleteDeploymentByName(_hostname, _deploymentName, ref _requestID);
+                Global.ServiceContext.HostingService.DeleteDeploymentByName(_hostname, _deploymentName, out _requestID);
 
             while (true)
             {
@@ -312,7 +312,7 @@ namespace LazybonesCloudConsole.Dialogs
                 string trackDoc = null;
 
                 // _requestID now holds the ID written by the delete call.
-                trackDoc = Global.ServiceContext.TrackingStateService.GetOperationStatus(_requestID, ref status);
+                trackDoc = Global.ServiceContext.TrackingStateService.GetOperationStatus(_requestID, out status);
                 xDoc.LoadXml(trackDoc);
                 ns = new XmlNamespaceManager(xDoc.NameTable);
                 ns.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");

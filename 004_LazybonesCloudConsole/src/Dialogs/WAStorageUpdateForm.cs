@@ -53,7 +53,7 @@ namespace LazybonesCloudConsole.Dialogs
         {
             try
             {
-                Global.ServiceContext.StorageService.UpdateAccount(_serviceName, this.txtLabel.Text, this.txtDescription.Text, ref _requestID);
+                Global.ServiceContext.StorageService.UpdateAccount(_serviceName, this.txtLabel.Text, this.txtDescription.Text, out _requestID);
                 MessageBox.Show("Storage account already updated successfully.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 Close();
 
@@ -76,7 +76,7 @@ namespace LazybonesCloudConsole.Dialogs
             LoadingState ldState =new LoadingState();
             ldState.WorkerHandler+=new EventHandler(delegate(object s, EventArgs a)
             {
-                storageProperty = Global.ServiceContext.StorageService.GetStorageAccountProperties(_serviceName, ref _requestID);
+                storageProperty = Global.ServiceContext.StorageService.GetStorageAccountProperties(_serviceName, out _requestID);
             });
             // storageProperty is read right after this call, so StartWorker must not return before
             // the handler has finished.

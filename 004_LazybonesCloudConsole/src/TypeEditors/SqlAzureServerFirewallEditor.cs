@@ -269,7 +269,7 @@ namespace LazybonesCloudConsole.TypeEditors
                     {
                         // Every exception is caught, so the outcome comes back only through the
                         // two fields and never escapes the worker.
-                        Global.ServiceContext.SQLAzureService.DeleteFirewallRule(_sqlazureServerName, ruleToDelete, ref _requestID);
+                        Global.ServiceContext.SQLAzureService.DeleteFirewallRule(_sqlazureServerName, ruleToDelete, out _requestID);
                         _deletedFailedReason = null;
                         _deleteFailed = false;
                     }
@@ -330,7 +330,7 @@ namespace LazybonesCloudConsole.TypeEditors
             ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
             {
                 // The result is read after StartWorker, so the handler must have finished by then.
-                _sqlazureFirewallRules = Global.ServiceContext.SQLAzureService.ListFirewallRules(this._sqlazureServerName,ref _requestID);
+                _sqlazureFirewallRules = Global.ServiceContext.SQLAzureService.ListFirewallRules(this._sqlazureServerName,out _requestID);
             });
 
             ldState.StartWorker();
