@@ -19,7 +19,7 @@ namespace Tests
     {
         readonly WAStorageUtility _storage = new WAStorageUtility("lazystore", AccountKey("lazystore"));
 
-        static string AccountKey(string Name)
+        internal static string AccountKey(string Name)
         {
             string accounts = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "storage-accounts.txt"))
                 .Single(l => !l.StartsWith("#"));

@@ -574,7 +574,7 @@ namespace EasyAzure.Core
         /// </summary>
         public static X509Certificate2 GetManagementCertByThumbprint(string Thumbprint)
         {
-            X509Store MyCertStore = new X509Store(StoreLocation.CurrentUser);
+            X509Store MyCertStore = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             MyCertStore.Open(OpenFlags.ReadOnly);
 
             X509Certificate2Collection ManagementCert = MyCertStore.Certificates.Find(

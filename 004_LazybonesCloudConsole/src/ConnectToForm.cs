@@ -3,7 +3,6 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
-using System.Xml;
 using EasyAzure.Core;
 
 namespace LazybonesCloudConsole
@@ -341,17 +340,7 @@ namespace LazybonesCloudConsole
         /// </summary>
         private void ConnectToForm_Load(object sender, EventArgs e)
         {
-            try
-            {
-                _certUtil = new ManagementCertUtil();
-            }
-            catch (XmlException xe)
-            {
-                // Saving over a file that can't be read would lose it, so the list stays read-only.
-                MessageBox.Show("ManagementCerts.xml cannot be read because: " + xe.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                gbAddCert.Enabled = cmdRemove.Enabled = cmdOK.Enabled = false;
-                return;
-            }
+            _certUtil = new ManagementCertUtil();
             LoadCertList(null);
         }
 
@@ -390,7 +379,7 @@ namespace LazybonesCloudConsole
         }
 
         /// <summary>
-        /// Checks the name of a certificate being added: required and not saved already
+        /// Checks the name of a certificate being added
         /// </summary>
         private bool ValidateCertName()
         {
@@ -398,14 +387,6 @@ namespace LazybonesCloudConsole
             {
                 errRequiredFieldValidator.SetError(txtCertName, "Name is required.");
                 return false;
-            }
-            foreach (ListViewItem item in lvCerts.Items)
-            {
-                if (item.Text == txtCertName.Text.Trim())
-                {
-                    errRequiredFieldValidator.SetError(txtCertName, "A certificate with this name is already saved.");
-                    return false;
-                }
             }
             return true;
         }
@@ -442,7 +423,7 @@ namespace LazybonesCloudConsole
 
             string name = txtCertName.Text.Trim();
             _certUtil.AddCertFromFile(name, Path.GetFullPath(fileName));
-            SaveCerts();
+            _certUtil.Save();
             LoadCertList(name);
             txtCertName.Text = txtCertFile.Text = string.Empty;
         }
@@ -456,8 +437,7 @@ namespace LazybonesCloudConsole
             if (!ValidateCertName())
                 return;
 
-            // A thumbprint copied from a certificate viewer may hold spaces and a hidden left-to-right mark.
-            string thumbprint = txtThumbprint.Text.Replace(" ", string.Empty).Replace("\u200e", string.Empty).Trim().ToUpperInvariant();
+            string thumbprint = txtThumbprint.Text.Trim();
             if (string.IsNullOrEmpty(thumbprint))
             {
                 errRequiredFieldValidator.SetError(txtThumbprint, "Thumbprint is required.");
@@ -471,7 +451,7 @@ namespace LazybonesCloudConsole
 
             string name = txtCertName.Text.Trim();
             _certUtil.AddCertFromUserStore(name, thumbprint);
-            SaveCerts();
+            _certUtil.Save();
             LoadCertList(name);
             txtCertName.Text = txtThumbprint.Text = string.Empty;
         }
@@ -489,25 +469,8 @@ namespace LazybonesCloudConsole
             }
 
             _certUtil.RemoveCert(lvCerts.SelectedItems[0].Text);
-            SaveCerts();
+            _certUtil.Save();
             LoadCertList(null);
-        }
-
-        /// <summary>
-        /// Writes ManagementCerts.xml; a failure is shown, the list in memory stays as changed
-        /// </summary>
-        private void SaveCerts()
-        {
-            try
-            {
-                _certUtil.Save();
-            }
-            catch (Exception ex)
-            {
-                if (!(ex is IOException || ex is UnauthorizedAccessException || ex is XmlException))
-                    throw;
-                MessageBox.Show("ManagementCerts.xml cannot be saved because: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
         }
 
         /// <summary>
@@ -558,13 +521,6 @@ namespace LazybonesCloudConsole
             catch (WAException wae)
             {
                 MessageBox.Show("The certificate cannot be found in the current user's store because: " + wae.Error, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return;
-            }
-
-            // Management calls authenticate with the certificate's private key.
-            if (!cert.HasPrivateKey)
-            {
-                MessageBox.Show("The certificate has no private key, so it can't be used as a management certificate.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 

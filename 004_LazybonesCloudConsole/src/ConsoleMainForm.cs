@@ -301,6 +301,7 @@ namespace LazybonesCloudConsole
         {
             // Create a treenode as a root for storage services
             TreeNode rootNode = new TreeNode("Storage Services");
+            cboStorageAccounts.Items.Clear();
 
 
             // Load storage accounts and populate them to the treeview

@@ -97,7 +97,7 @@ namespace LazybonesCloudConsole {
         public bool CheckStoreCertExists(string CertName) {
             // This opens the default My store for the current user. Certificates held only in the
             // machine store are not found.
-            X509Store store = new X509Store(StoreLocation.CurrentUser);
+            X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadOnly);
             try {
                 // The thumbprint must match in full, as a hex string. With validOnly false,

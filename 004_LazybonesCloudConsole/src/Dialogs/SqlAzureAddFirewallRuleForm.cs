@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using EasyAzure.Core;
 
@@ -260,11 +259,7 @@ namespace LazybonesCloudConsole.Dialogs
         private IPAddress ParseIPAddress(TextBox Box, string FieldName)
         {
             IPAddress address = null;
-            // IPAddress.TryParse also takes short forms such as "1" (0.0.0.1), so four parts are
-            // required.
-            if (!IPAddress.TryParse(Box.Text.Trim(), out address) ||
-                address.AddressFamily != AddressFamily.InterNetwork ||
-                Box.Text.Trim().Split('.').Length != 4)
+            if (!IPAddress.TryParse(Box.Text.Trim(), out address))
             {
                 errRequiredFieldValidator.SetError(Box, FieldName + " must be an IP address such as 192.168.0.1.");
                 return null;
@@ -278,12 +273,14 @@ namespace LazybonesCloudConsole.Dialogs
         /// </summary>
         private void CreateRule(string RuleName, IPAddress StartIP, IPAddress EndIP)
         {
-            LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Server Firewall Rule", "Please wait while system is creating SQL Azure Server's firewall rule.");
-            ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+            using (LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Server Firewall Rule", "Please wait while system is creating SQL Azure Server's firewall rule."))
             {
-                Global.ServiceContext.SQLAzureService.CreateFirewallRule(_sqlazureServerName, RuleName, StartIP, EndIP, out _requestID);
-            });
-            ldState.StartWorker();
+                ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                {
+                    Global.ServiceContext.SQLAzureService.CreateFirewallRule(_sqlazureServerName, RuleName, StartIP, EndIP, out _requestID);
+                });
+                ldState.StartWorker();
+            }
         }
 
         /// <summary>
@@ -292,12 +289,14 @@ namespace LazybonesCloudConsole.Dialogs
         private void CreateRuleWithDetectedIP(string RuleName)
         {
             IPAddress detectedIP = null;
-            LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Server Firewall Rule", "Please wait while system is detecting your IP address and creating the firewall rule.");
-            ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+            using (LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Server Firewall Rule", "Please wait while system is detecting your IP address and creating the firewall rule."))
             {
-                Global.ServiceContext.SQLAzureService.CreateFirewallRuleWithIPAutoDetection(_sqlazureServerName, RuleName, out detectedIP, out _requestID);
-            });
-            ldState.StartWorker();
+                ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                {
+                    Global.ServiceContext.SQLAzureService.CreateFirewallRuleWithIPAutoDetection(_sqlazureServerName, RuleName, out detectedIP, out _requestID);
+                });
+                ldState.StartWorker();
+            }
 
             MessageBox.Show(String.Format("Firewall rule is created for your IP address {0}.", detectedIP), "Completed", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }

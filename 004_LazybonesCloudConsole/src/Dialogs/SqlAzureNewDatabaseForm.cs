@@ -196,12 +196,14 @@ namespace LazybonesCloudConsole.Dialogs
             int size = Convert.ToInt32(cboSize.Text);
             try
             {
-                LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Database", "Please wait while system is creating a new database.");
-                ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                using (LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Database", "Please wait while system is creating a new database."))
                 {
-                    _serverUtility.CreateDatabase(databaseName, size);
-                });
-                ldState.StartWorker();
+                    ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                    {
+                        _serverUtility.CreateDatabase(databaseName, size);
+                    });
+                    ldState.StartWorker();
+                }
 
                 MessageBox.Show("Database is created successfully.", "Completed", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 this.DialogResult = DialogResult.OK;
@@ -211,12 +213,6 @@ namespace LazybonesCloudConsole.Dialogs
             {
                 // Connection failures come here too, with the connection's message.
                 MessageBox.Show("Database cannot be created because: " + sqle.Error, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-            catch (ArgumentException ae)
-            {
-                // A connection string the admin name or password breaks is refused before the
-                // library's own error mapping.
-                MessageBox.Show("Database cannot be created because: " + ae.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         #endregion

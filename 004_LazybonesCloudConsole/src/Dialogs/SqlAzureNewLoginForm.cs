@@ -194,12 +194,14 @@ namespace LazybonesCloudConsole.Dialogs
             string password = txtPassword.Text;
             try
             {
-                LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Login", "Please wait while system is creating a new login.");
-                ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                using (LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Login", "Please wait while system is creating a new login."))
                 {
-                    _serverUtility.CreateLogin(loginName, password);
-                });
-                ldState.StartWorker();
+                    ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                    {
+                        _serverUtility.CreateLogin(loginName, password);
+                    });
+                    ldState.StartWorker();
+                }
 
                 MessageBox.Show("Login is created successfully.", "Completed", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 this.DialogResult = DialogResult.OK;
@@ -209,12 +211,6 @@ namespace LazybonesCloudConsole.Dialogs
             {
                 // Connection failures and a too simple password come here too.
                 MessageBox.Show("Login cannot be created because: " + sqle.Error, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-            catch (ArgumentException ae)
-            {
-                // A connection string the admin name or password breaks is refused before the
-                // library's own error mapping.
-                MessageBox.Show("Login cannot be created because: " + ae.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         #endregion

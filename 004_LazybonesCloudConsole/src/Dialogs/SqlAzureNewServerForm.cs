@@ -242,12 +242,14 @@ namespace LazybonesCloudConsole.Dialogs
 
             try
             {
-                LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Server", "Please wait while system is creating a new SQL Azure server.");
-                ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                using (LoadingState ldState = new LoadingState("Please wait", "Creating SQL Azure Server", "Please wait while system is creating a new SQL Azure server."))
                 {
-                    serverName = Global.ServiceContext.SQLAzureService.Create(adminLogin, adminPassword, location, out _requestID);
-                });
-                ldState.StartWorker();
+                    ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                    {
+                        serverName = Global.ServiceContext.SQLAzureService.Create(adminLogin, adminPassword, location, out _requestID);
+                    });
+                    ldState.StartWorker();
+                }
 
                 MessageBox.Show(String.Format("SQL Azure server \"{0}\" is created successfully.", serverName), "Completed", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 this.DialogResult = DialogResult.OK;
@@ -267,12 +269,14 @@ namespace LazybonesCloudConsole.Dialogs
         private void LoadLocations()
         {
             string locations = null;
-            LoadingState ldState = new LoadingState("Please wait", "Loading Locations", "Please wait while system is loading locations from Windows Azure.");
-            ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+            using (LoadingState ldState = new LoadingState("Please wait", "Loading Locations", "Please wait while system is loading locations from Windows Azure."))
             {
-                locations = Global.ServiceContext.LocationService.GetLocations(out _requestID);
-            });
-            ldState.StartWorker();
+                ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                {
+                    locations = Global.ServiceContext.LocationService.GetLocations(out _requestID);
+                });
+                ldState.StartWorker();
+            }
 
             XmlDocument xDoc = new XmlDocument();
             xDoc.XmlResolver = null;

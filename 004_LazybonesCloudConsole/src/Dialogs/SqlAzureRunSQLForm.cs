@@ -221,12 +221,14 @@ namespace LazybonesCloudConsole.Dialogs
             ISqlAzureRunSQLResult result = null;
             try
             {
-                LoadingState ldState = new LoadingState("Please wait", "Running SQL Statement", "Please wait while system is running the SQL statement.");
-                ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                using (LoadingState ldState = new LoadingState("Please wait", "Running SQL Statement", "Please wait while system is running the SQL statement."))
                 {
-                    result = _serverUtility.RunSQL(_databaseName, sqlStatement);
-                });
-                ldState.StartWorker();
+                    ldState.WorkerHandler += new EventHandler(delegate(object s, EventArgs a)
+                    {
+                        result = _serverUtility.RunSQL(_databaseName, sqlStatement);
+                    });
+                    ldState.StartWorker();
+                }
 
                 ShowResult(result);
             }
@@ -234,12 +236,6 @@ namespace LazybonesCloudConsole.Dialogs
             {
                 // Connection failures come here too, with the connection's message.
                 MessageBox.Show("SQL statement cannot be run because: " + sqle.Error, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-            catch (ArgumentException ae)
-            {
-                // A connection string the admin name or password breaks is refused before the
-                // library's own error mapping.
-                MessageBox.Show("SQL statement cannot be run because: " + ae.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         #endregion

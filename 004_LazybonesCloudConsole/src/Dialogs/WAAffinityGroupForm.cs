@@ -177,35 +177,11 @@ namespace LazybonesCloudConsole.Dialogs
             nsmgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
             foreach (XmlNode group in xmldoc.SelectNodes("//s:AffinityGroups/s:AffinityGroup", nsmgr))
             {
-                ListViewItem item = new ListViewItem(GetText(group, "s:Name", nsmgr));
-                item.SubItems.Add(DecodeLabel(GetText(group, "s:Label", nsmgr)));
-                item.SubItems.Add(GetText(group, "s:Description", nsmgr));
-                item.SubItems.Add(GetText(group, "s:Location", nsmgr));
+                ListViewItem item = new ListViewItem(group.SelectSingleNode("s:Name", nsmgr).InnerText);
+                item.SubItems.Add(Encoding.UTF8.GetString(Convert.FromBase64String(group.SelectSingleNode("s:Label", nsmgr).InnerText)));
+                item.SubItems.Add(group.SelectSingleNode("s:Description", nsmgr).InnerText);
+                item.SubItems.Add(group.SelectSingleNode("s:Location", nsmgr).InnerText);
                 lvAffinityGroups.Items.Add(item);
-            }
-        }
-
-        /// <summary>
-        /// Text of a child element, or an empty string when it is absent
-        /// </summary>
-        private static string GetText(XmlNode Node, string XPath, XmlNamespaceManager Nsmgr)
-        {
-            XmlNode child = Node.SelectSingleNode(XPath, Nsmgr);
-            return child == null ? string.Empty : child.InnerText;
-        }
-
-        /// <summary>
-        /// Labels come base64-encoded (UTF-8); text that isn't base64 is shown as it is
-        /// </summary>
-        private static string DecodeLabel(string Label)
-        {
-            try
-            {
-                return Encoding.UTF8.GetString(Convert.FromBase64String(Label));
-            }
-            catch (FormatException)
-            {
-                return Label;
             }
         }
         #endregion

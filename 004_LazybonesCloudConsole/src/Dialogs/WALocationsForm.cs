@@ -160,19 +160,10 @@ namespace LazybonesCloudConsole.Dialogs
             nsmgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
             foreach (XmlNode location in xmldoc.SelectNodes("//s:Locations/s:Location", nsmgr))
             {
-                ListViewItem item = new ListViewItem(GetText(location, "s:Name", nsmgr));
-                item.SubItems.Add(GetText(location, "s:DisplayName", nsmgr));
+                ListViewItem item = new ListViewItem(location.SelectSingleNode("s:Name", nsmgr).InnerText);
+                item.SubItems.Add(location.SelectSingleNode("s:DisplayName", nsmgr).InnerText);
                 lvLocations.Items.Add(item);
             }
-        }
-
-        /// <summary>
-        /// Text of a child element, or an empty string when it is absent
-        /// </summary>
-        private static string GetText(XmlNode Node, string XPath, XmlNamespaceManager Nsmgr)
-        {
-            XmlNode child = Node.SelectSingleNode(XPath, Nsmgr);
-            return child == null ? string.Empty : child.InnerText;
         }
         #endregion
     }

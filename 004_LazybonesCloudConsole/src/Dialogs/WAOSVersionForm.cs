@@ -63,7 +63,7 @@ namespace LazybonesCloudConsole.Dialogs
             this.lvOSes.Location = new System.Drawing.Point(15, 15);
             this.lvOSes.MultiSelect = false;
             this.lvOSes.Name = "lvOSes";
-            this.lvOSes.Size = new System.Drawing.Size(750, 300);
+            this.lvOSes.Size = new System.Drawing.Size(880, 300);
             this.lvOSes.TabIndex = 0;
             this.lvOSes.UseCompatibleStateImageBehavior = false;
             this.lvOSes.View = System.Windows.Forms.View.Details;
@@ -76,27 +76,27 @@ namespace LazybonesCloudConsole.Dialogs
             // colLabel
             // 
             this.colLabel.Text = "Label";
-            this.colLabel.Width = 220;
+            this.colLabel.Width = 330;
             // 
             // colFamily
             // 
             this.colFamily.Text = "Family";
-            this.colFamily.Width = 160;
+            this.colFamily.Width = 190;
             // 
             // colIsDefault
             // 
             this.colIsDefault.Text = "Default";
-            this.colIsDefault.Width = 70;
+            this.colIsDefault.Width = 65;
             // 
             // colIsActive
             // 
             this.colIsActive.Text = "Active";
-            this.colIsActive.Width = 70;
+            this.colIsActive.Width = 65;
             // 
             // cmdOK
             // 
             this.cmdOK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.cmdOK.Location = new System.Drawing.Point(352, 330);
+            this.cmdOK.Location = new System.Drawing.Point(417, 330);
             this.cmdOK.Name = "cmdOK";
             this.cmdOK.Size = new System.Drawing.Size(75, 29);
             this.cmdOK.TabIndex = 1;
@@ -109,7 +109,7 @@ namespace LazybonesCloudConsole.Dialogs
             this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 14F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.cmdOK;
-            this.ClientSize = new System.Drawing.Size(780, 372);
+            this.ClientSize = new System.Drawing.Size(910, 372);
             this.Controls.Add(this.cmdOK);
             this.Controls.Add(this.lvOSes);
             this.Font = new System.Drawing.Font("Verdana", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -185,41 +185,12 @@ namespace LazybonesCloudConsole.Dialogs
             nsmgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
             foreach (XmlNode os in xmldoc.SelectNodes("//s:OperatingSystems/s:OperatingSystem", nsmgr))
             {
-                // The family label is shown when the service gives one, else the family number.
-                string family = DecodeLabel(GetText(os, "s:FamilyLabel", nsmgr));
-                if (string.IsNullOrEmpty(family))
-                    family = GetText(os, "s:Family", nsmgr);
-
-                ListViewItem item = new ListViewItem(GetText(os, "s:Version", nsmgr));
-                item.SubItems.Add(DecodeLabel(GetText(os, "s:Label", nsmgr)));
-                item.SubItems.Add(family);
-                item.SubItems.Add(GetText(os, "s:IsDefault", nsmgr));
-                item.SubItems.Add(GetText(os, "s:IsActive", nsmgr));
+                ListViewItem item = new ListViewItem(os.SelectSingleNode("s:Version", nsmgr).InnerText);
+                item.SubItems.Add(Encoding.UTF8.GetString(Convert.FromBase64String(os.SelectSingleNode("s:Label", nsmgr).InnerText)));
+                item.SubItems.Add(Encoding.UTF8.GetString(Convert.FromBase64String(os.SelectSingleNode("s:FamilyLabel", nsmgr).InnerText)));
+                item.SubItems.Add(os.SelectSingleNode("s:IsDefault", nsmgr).InnerText);
+                item.SubItems.Add(os.SelectSingleNode("s:IsActive", nsmgr).InnerText);
                 lvOSes.Items.Add(item);
-            }
-        }
-
-        /// <summary>
-        /// Text of a child element, or an empty string when it is absent
-        /// </summary>
-        private static string GetText(XmlNode Node, string XPath, XmlNamespaceManager Nsmgr)
-        {
-            XmlNode child = Node.SelectSingleNode(XPath, Nsmgr);
-            return child == null ? string.Empty : child.InnerText;
-        }
-
-        /// <summary>
-        /// Labels come base64-encoded (UTF-8); text that isn't base64 is shown as it is
-        /// </summary>
-        private static string DecodeLabel(string Label)
-        {
-            try
-            {
-                return Encoding.UTF8.GetString(Convert.FromBase64String(Label));
-            }
-            catch (FormatException)
-            {
-                return Label;
             }
         }
         #endregion

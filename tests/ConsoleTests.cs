@@ -1,0 +1,350 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.ComponentModel;
+using System.Linq;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Windows.Forms;
+using EasyAzure.SqlAzure;
+using EasyAzure.WindowsAzure;
+using Microsoft.WindowsAzure.StorageClient;
+using LazybonesCloudConsole;
+using LazybonesCloudConsole.Entity;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The console's jobs through its own forms and handlers, as the program joins them, against
+    /// the management stand-in and Azurite. Dialogs are answered through Ui.Run.
+    /// </summary>
+    public class ConsoleTests
+    {
+        const string Config = "<ServiceConfiguration serviceName=\"c\" xmlns=\"http://schemas.microsoft.com/ServiceHosting/2008/10/ServiceConfiguration\"><Role name=\"WorkerRole1\"><Instances count=\"2\" /></Role></ServiceConfiguration>";
+        string _rid;
+
+        static string NewName(string Prefix)
+        {
+            return Prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        bool HostExists(string Name)
+        {
+            return Global.ServiceContext.HostingService.ListHosts(out _rid).Contains("<ServiceName>" + Name + "</ServiceName>");
+        }
+
+        /// <summary>
+        /// A new hosted service with a Production deployment labelled "{name} deployment", listed
+        /// by a new GO.
+        /// </summary>
+        string NewDeployedService(ConsoleMainForm Main, string Prefix)
+        {
+            string name = NewName(Prefix);
+            Global.ServiceContext.HostingService.CreateHost(name, name, "", "Anywhere US", null, out _rid);
+            Global.ServiceContext.HostingService.CreateDeployment(name, "Production", name + "-d", "http://127.0.0.1/p.cspkg", Encoding.UTF8.GetBytes(Config), name + " deployment", true, false, out _rid);
+            Ui.Run(() => Ui.Click(Main, "cmdLoadSubscription_Click"));
+            return name;
+        }
+
+        static WAStorageUtility Storage()
+        {
+            return new WAStorageUtility("lazystore", StorageTests.AccountKey("lazystore"));
+        }
+
+        [Fact]
+        public void Go_ListsHostedServicesDeploymentsStorageAccountsAndSqlServers()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+
+            TreeNode instance = Ui.Select(main, "tvHosting", "Hosting Services", "lazyweb", "Lazybones web v1", "Roles", "Instances", "WebRole1_IN_0");
+            Assert.Equal("WebRole1", (instance.Tag as DeploymentInstance).RoleName);
+            Assert.NotNull(Ui.Select(main, "tvHosting", "Hosting Services", "lazyworker"));
+            Assert.Equal("WebRole1", (Ui.Select(main, "tvHosting", "Hosting Services", "lazyweb", "Lazybones web v1", "Roles", "WebRole1").Tag as DeploymentRole).RoleName);
+            StorageService account = Ui.Select(main, "tvHosting", "Storage Services", "lazystore").Tag as StorageService;
+            Assert.False(string.IsNullOrEmpty(account.PrimaryAccessKey));
+            Assert.Equal("lazyadmin", (Ui.Select(main, "tvSqlAzure", "SQL Azure", "lzsqlsrv01").Tag as SqlAzureServer).AdminLoginName);
+        }
+    
+        [Fact]
+        public void PropertyGrids_ShowTheSelectedEntityAndOfferLocations()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+
+            Ui.Select(main, "tvHosting", "Hosting Services", "lazyweb");
+            HostedService service = Ui.Field<PropertyGrid>(main, "pgObjectProperty").SelectedObject as HostedService;
+            Assert.Equal("Anywhere US", service.Location);
+            Assert.Contains("North Europe", TypeDescriptor.GetProperties(service)["Location"].Converter.GetStandardValues().Cast<string>());
+            Ui.Select(main, "tvSqlAzure", "SQL Azure", "lzsqlsrv01");
+            Assert.IsType<SqlAzureServer>(Ui.Field<PropertyGrid>(main, "pgSqlAzureProperties").SelectedObject);
+        }
+
+        [Fact]
+        public void NewHosting_CreatesTheServiceAndListsIt()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string name = NewName("c5");
+
+            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting_Click"), f =>
+            {
+                Ui.Text(f, "txtStorageName", name);
+                Ui.Text(f, "txtLabel", "C5 label");
+                Ui.Field<RadioButton>(f, "optLocation").Checked = true;
+                Ui.Click(f, "cmdOK_Click");
+            });
+
+            Assert.True(HostExists(name), string.Join("\n", shown));
+            Assert.Equal("C5 label", (Ui.Select(main, "tvHosting", "Hosting Services", name).Tag as HostedService).Label);
+        }
+
+        [Fact]
+        public void NewHosting_WithNeitherLocationNorAffinityGroupShowsTheError()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string name = NewName("c5");
+
+            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting_Click"), f =>
+            {
+                Ui.Text(f, "txtStorageName", name);
+                Ui.Click(f, "cmdOK_Click");
+                f.DialogResult = DialogResult.Cancel;
+            });
+
+            Assert.Equal(new[] { "Error: Hosted Service cannot be created because: Affinity Group is required when location is empty." }, shown);
+            Assert.False(HostExists(name));
+        }
+
+        [Fact]
+        public void DeleteHosting_DeletesTheSelectedService()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string name = NewName("c6");
+            Global.ServiceContext.HostingService.CreateHost(name, name, "", null, "lazy-group", out _rid);
+            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription_Click"));
+
+            Ui.Select(main, "tvHosting", "Hosting Services", name);
+            Ui.Run(() => Ui.Click(main, "cmdDeleteHosting_Click"));
+
+            Assert.False(HostExists(name));
+            Assert.Null(Ui.Select(main, "tvHosting", "Hosting Services", name));
+        }
+
+        [Fact]
+        public void CreateDeployment_UploadsLocalFilesAndDeploysThem()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string name = NewName("c7");
+            Global.ServiceContext.HostingService.CreateHost(name, name, "", "Anywhere US", null, out _rid);
+            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription_Click"));
+            string package = Path.Combine(Environment.CurrentDirectory, "app.cspkg");
+            string config = Path.Combine(Environment.CurrentDirectory, "app.cscfg");
+            File.WriteAllText(package, "package");
+            File.WriteAllText(config, Config);
+
+            Ui.Select(main, "tvHosting", "Hosting Services", name);
+            Ui.Run(() => Ui.Click(main, "cmdCreateDeployment_Click"), f =>
+            {
+                ComboBox accounts = Ui.Field<ComboBox>(f, "cboStorageAccounts");
+                accounts.SelectedItem = accounts.Items.Cast<ListItem>().Single(i => i.Name == "lazystore");
+                Ui.Text(f, "txtDeploymentName", name + "-d");
+                Ui.Text(f, "txtDeploymentLabel", "c7 deployment");
+                Ui.Field<RadioButton>(f, "optDeployToStaging").Checked = true;
+                Ui.Text(f, "txtPackageFilePath", package);
+                Ui.Text(f, "txtConfigurationFilePath", config);
+                Ui.Click(f, "cmdOK_Click");
+            });
+
+            DeploymentSlot slot = Ui.Select(main, "tvHosting", "Hosting Services", name, "c7 deployment").Tag as DeploymentSlot;
+            Assert.Equal("Staging", slot.Slot);
+            Assert.NotNull(Ui.Select(main, "tvHosting", "Hosting Services", name, "c7 deployment", "Roles", "Instances", "WorkerRole1_IN_1"));
+            Assert.Contains(Storage().StorageAccount.CreateCloudBlobClient().GetContainerReference("temporarydeploy").ListBlobs(), b => b.Uri.AbsolutePath.EndsWith("/app.cspkg"));
+        }
+
+        [Fact]
+        public void DeleteDeployment_DeletesTheSelectedSlot()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string name = NewDeployedService(main, "c8");
+
+            Ui.Select(main, "tvHosting", "Hosting Services", name, name + " deployment");
+            Ui.Run(() => Ui.Click(main, "cmdDeleteDeployment_Click"), f => Ui.Click(f, "cmdOK_Click"));
+
+            Assert.Empty(Ui.Select(main, "tvHosting", "Hosting Services", name).Nodes);
+        }
+
+        [Fact]
+        public void StopAndStartInstance_ChangeTheDeploymentStatus()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string name = NewDeployedService(main, "c9");
+
+            Ui.Select(main, "tvHosting", "Hosting Services", name, name + " deployment");
+            Ui.Run(() => Ui.Click(main, "cmdStopInstance_Click"), f => Ui.Click(f, "cmdOK_Click"));
+            Assert.Equal("Suspended", (Ui.Select(main, "tvHosting", "Hosting Services", name, name + " deployment").Tag as DeploymentSlot).Status);
+            Ui.Run(() => Ui.Click(main, "cmdStartInstance_Click"), f => Ui.Click(f, "cmdOK_Click"));
+            Assert.Equal("Running", (Ui.Select(main, "tvHosting", "Hosting Services", name, name + " deployment").Tag as DeploymentSlot).Status);
+        }
+
+        /// <summary>
+        /// GO on the Storage tab for lazystore and the given type.
+        /// </summary>
+        static List<string> LoadStorage(ConsoleMainForm Main, string Type)
+        {
+            ComboBox accounts = Ui.Field<ComboBox>(Main, "cboStorageAccounts");
+            accounts.SelectedItem = accounts.Items.Cast<ListItem>().Single(i => i.Name == "lazystore");
+            ComboBox types = Ui.Field<ComboBox>(Main, "cboStorageType");
+            types.SelectedItem = types.Items.Cast<ListItem>().Single(i => i.Value == Type);
+            return Ui.Run(() => Ui.Click(Main, "cmdLoadStroage_Click"));
+        }
+
+        [Fact]
+        public void StorageGo_ListsContainersDirectoriesAndBlobs()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string container = NewName("c11");
+            Storage().CreateBlobContainer(container);
+            Storage().StorageAccount.CreateCloudBlobClient().GetContainerReference(container).GetBlockBlobReference("logs/day one.txt").UploadByteArray(new byte[] { 1 });
+
+            LoadStorage(main, "blob");
+
+            Assert.IsType<CloudBlob>(Ui.Select(main, "tvStorageContainers", container, "logs", "day one.txt").Tag);
+            Assert.True(Ui.Field<GroupBox>(main, "gbBLOB").Enabled);
+        }
+
+        [Fact]
+        public void BlobCommands_CreateAndDeleteContainersAndFiles()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string container = NewName("c12");
+            string file = Path.Combine(Environment.CurrentDirectory, "upload.txt");
+            File.WriteAllText(file, "uploaded");
+            LoadStorage(main, "blob");
+
+            Assert.Equal(new[] { "Information: ROOT BLOB container is created successfully." }, Ui.Run(() => Ui.Click(main, "cmdBLOB_CreateRootContainer_Click")));
+            Ui.Run(() => Ui.Click(main, "cmdBLOB_CreateContainer_Click"), f =>
+            {
+                Ui.Text(f, "txtContainerName", container);
+                Ui.Click(f, "cmdOK_Click");
+            });
+            Ui.Select(main, "tvStorageContainers", container);
+            Ui.Run(() => Ui.Click(main, "cmdBLOB_AddFile_Click"), f => Ui.OpenFile(f, file));
+            LoadStorage(main, "blob");
+            Assert.NotNull(Ui.Select(main, "tvStorageContainers", "$root"));
+            Ui.Select(main, "tvStorageContainers", container, "upload.txt");
+            Ui.Run(() => Ui.Click(main, "cmdBLOB_DeleteFile_Click"));
+            LoadStorage(main, "blob");
+            Assert.Empty(Ui.Select(main, "tvStorageContainers", container).Nodes);
+            Ui.Run(() => Ui.Click(main, "cmdBLOB_DeleteContainer_Click"));
+
+            Assert.DoesNotContain(Storage().StorageAccount.CreateCloudBlobClient().ListContainers(), c => c.Name == container);
+        }
+
+        [Fact]
+        public void Connect_AddsACertificateFileAndConnectsWithIt()
+        {
+            Ui.MainWindow();
+            Global.WAManagementCert = null;
+            string pfx = Path.Combine(Ui.Data, "management.pfx");
+            DialogResult result = DialogResult.None;
+
+            List<string> shown = Ui.Run(() =>
+            {
+                using (ConnectToForm connect = new ConnectToForm())
+                    result = connect.ShowDialog();
+            }, f =>
+            {
+                Ui.Text(f, "txtCertName", "test certificate");
+                Ui.Text(f, "txtCertFile", pfx);
+                Ui.Click(f, "cmdAddFile_Click");
+                Ui.Text(f, "txtPassword", "wrong");
+                Ui.Click(f, "cmdOK_Click");
+                Ui.Text(f, "txtPassword", "test");
+                Ui.Click(f, "cmdOK_Click");
+            });
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.StartsWith("Error: The certificate file cannot be opened", Assert.Single(shown));
+            Assert.Equal(new X509Certificate2(pfx, "test").Thumbprint, Global.WAManagementCert.Thumbprint);
+            Assert.Equal(pfx, new ManagementCertUtil().GetCertData("test certificate"));
+        }
+
+        [Fact]
+        public void ManageSubscriptions_AddsASubscriptionToTheList()
+        {
+            ConsoleMainForm main = Ui.MainWindow();
+
+            Ui.Run(() => Ui.Click(main, "manageSubscriptionsMToolStripMenuItem_Click"), f =>
+            {
+                Ui.Text(f, "txtSubscriptionName", "Second");
+                Ui.Text(f, "txtSubscriptionID", "00000000-0000-0000-0000-000000000002");
+                Ui.Click(f, "cmdOK_Click");
+            });
+
+            ComboBox subscriptions = Ui.Field<ComboBox>(main, "cboSubscriptions");
+            Assert.Equal(new[] { "Local", "Second" }, subscriptions.Items.Cast<ListItem>().Select(i => i.Name));
+            Assert.Equal("00000000-0000-0000-0000-000000000002", (subscriptions.Items[1] as ListItem).Value);
+        }
+
+        [Fact]
+        public void NewServer_CreatesASqlAzureServerAndListsIt()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+
+            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateServer_Click"), f =>
+            {
+                if (!(f is LazybonesCloudConsole.Dialogs.SqlAzureNewServerForm))
+                {
+                    f.DialogResult = DialogResult.Cancel;
+                    return;
+                }
+                Ui.Text(f, "txtAdminLogin", "c13admin");
+                Ui.Text(f, "txtPassword", "C13#Strong1");
+                Ui.Text(f, "txtConfirmPassword", "C13#Strong1");
+                Ui.Click(f, "cmdOK_Click");
+            });
+
+            string server = shown[0].Split('"')[1];
+            Assert.Equal("c13admin", (Ui.Select(main, "tvSqlAzure", "SQL Azure", server).Tag as SqlAzureServer).AdminLoginName);
+        }
+
+        /// <summary>
+        /// The first column of the list a Service Information window shows.
+        /// </summary>
+        static string[] Listed(ConsoleMainForm Main, string MenuHandler, string List)
+        {
+            string[] items = null;
+            Ui.Run(() => Ui.Click(Main, MenuHandler), f =>
+            {
+                items = Ui.Field<ListView>(f, List).Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                f.DialogResult = DialogResult.OK;
+            });
+            return items;
+        }
+
+        [Fact]
+        public void ServiceInformation_ListsLocationsOperatingSystemsAndAffinityGroups()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+
+            Assert.Contains("North Europe", Listed(main, "availableDatacenterLocationsToolStripMenuItem_Click", "lvLocations"));
+            Assert.Contains("WA-GUEST-OS-2.6_201110-01", Listed(main, "clientOSesOToolStripMenuItem_Click", "lvOSes"));
+            Assert.Contains("lazy-group", Listed(main, "affinityGroupsAToolStripMenuItem_Click", "lvAffinityGroups"));
+        }
+
+        [Fact]
+        public void About_ShowsTheProgramAndItsVersion()
+        {
+            ConsoleMainForm main = Ui.MainWindow();
+            string shown = null;
+
+            Ui.Run(() => Ui.Click(main, "aboutAToolStripMenuItem_Click"), f =>
+            {
+                shown = string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text));
+                f.DialogResult = DialogResult.OK;
+            });
+
+            Assert.Contains("Lazybones Windows Azure Management Console", shown);
+            Assert.Contains("Version " + typeof(ConsoleMainForm).Assembly.GetName().Version, shown);
+        }
+    }
+}
