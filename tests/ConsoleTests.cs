@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.ComponentModel;
+using System.Drawing.Design;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -345,6 +346,113 @@ namespace Tests
 
             Assert.Contains("Lazybones Windows Azure Management Console", shown);
             Assert.Contains("Version " + typeof(ConsoleMainForm).Assembly.GetName().Version, shown);
+        }
+
+        /// <summary>
+        /// Edits a property of an entity through the editor its attributes name, as the property
+        /// grid does.
+        /// </summary>
+        static List<string> Edit(object Entity, string Property, Action<Form> Answer)
+        {
+            PropertyDescriptor property = TypeDescriptor.GetProperties(Entity)[Property];
+            UITypeEditor editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
+            Assert.Equal(UITypeEditorEditStyle.Modal, editor.GetEditStyle(null));
+            return Ui.Run(() => editor.EditValue(null, null, property.GetValue(Entity)), Answer);
+        }
+
+        static string[] Rules(Form FirewallEditor)
+        {
+            return Ui.Field<ListView>(FirewallEditor, "lvFirewallRules").Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text + "-" + i.SubItems[2].Text).ToArray();
+        }
+
+        [Fact]
+        public void FirewallRules_AreListedAddedAndDeletedFromThePropertyGrid()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            SqlAzureServer server = Ui.Select(main, "tvSqlAzure", "SQL Azure", "lzsqlsrv01").Tag as SqlAzureServer;
+            string rule = NewName("c13");
+            string[] listed = null, added = null, deleted = null;
+
+            Edit(server, "FirewallRules", f =>
+            {
+                if (f is LazybonesCloudConsole.Dialogs.SqlAzureAddFirewallRuleForm)
+                {
+                    Ui.Text(f, "txtRuleName", rule);
+                    Ui.Text(f, "txtStartIP", "10.9.0.1");
+                    Ui.Text(f, "txtEndIP", "10.9.0.9");
+                    Ui.Click(f, "cmdOK_Click");
+                    return;
+                }
+                listed = Rules(f);
+                Ui.Click(f, "cmdAddRule_Click");
+                added = Rules(f);
+                Ui.Field<ListView>(f, "lvFirewallRules").Items.Cast<ListViewItem>().Single(i => i.Text == rule).Selected = true;
+                Ui.Click(f, "cmdDeleteRule_Click");
+                deleted = Rules(f);
+                Ui.Click(f, "cmdOK_Click");
+            });
+
+            Assert.Contains("Office 10.1.0.1-10.1.0.254", listed);
+            Assert.Contains(rule + " 10.9.0.1-10.9.0.9", added);
+            Assert.Equal(listed, deleted);
+            Assert.DoesNotContain(rule, Global.ServiceContext.SQLAzureService.ListFirewallRules("lzsqlsrv01", out _rid));
+        }
+
+        [Fact]
+        public void AdminPassword_IsResetFromThePropertyGrid()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string requestID = null;
+            string server = Global.ServiceContext.SQLAzureService.Create("c13admin", "C13#Strong1", "North Europe", out requestID);
+            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription_Click"));
+            SqlAzureServer entity = Ui.Select(main, "tvSqlAzure", "SQL Azure", server).Tag as SqlAzureServer;
+            Assert.True(TypeDescriptor.GetProperties(entity)["Password"].Attributes.Contains(PasswordPropertyTextAttribute.Yes));
+
+            List<string> weak = Edit(entity, "Password", f =>
+            {
+                Ui.Text(f, "txtPassword", "weak");
+                Ui.Click(f, "cmdOK_Click");
+            });
+            List<string> reset = Edit(entity, "Password", f =>
+            {
+                Ui.Text(f, "txtPassword", "C13#Renewed2");
+                Ui.Click(f, "cmdOK_Click");
+            });
+
+            Assert.StartsWith("Error: Administrator password cannot be reset because:", Assert.Single(weak));
+            Assert.Equal(new[] { "Completed: Administrator password is reset successfully." }, reset);
+            Assert.Equal("C13#Renewed2", Global.SqlAzureServerPasswords[server]);
+        }
+
+        [Fact]
+        public void StorageAccounts_AreCreatedAndEditedFromTheHostingTab()
+        {
+            ConsoleMainForm main = Ui.Loaded();
+            string name = NewName("c10");
+
+            Ui.Run(() => Ui.Click(main, "cmdCreateStorage_Click"), f =>
+            {
+                Ui.Text(f, "txtStorageName", name);
+                Ui.Text(f, "txtLabel", "C10 label");
+                Ui.Field<RadioButton>(f, "optAffinityGroup").Checked = true;
+                Ui.Click(f, "cmdOK_Click");
+            });
+            StorageService created = Ui.Select(main, "tvHosting", "Storage Services", name).Tag as StorageService;
+            Assert.True(Ui.Field<Button>(main, "cmdEditStorage").Enabled);
+            string shownLabel = null;
+            Ui.Run(() => Ui.Click(main, "cmdEditStorage_Click"), f =>
+            {
+                shownLabel = Ui.Field<TextBox>(f, "txtLabel").Text;
+                Ui.Text(f, "txtLabel", "C10 edited");
+                Ui.Text(f, "txtDescription", "edited from the console");
+                Ui.Click(f, "cmdOK_Click");
+            });
+
+            Assert.Equal("lazy-group", created.AffinityGroup);
+            Assert.Equal("C10 label", shownLabel);
+            StorageService edited = Ui.Select(main, "tvHosting", "Storage Services", name).Tag as StorageService;
+            Assert.Equal("C10 edited", edited.Label);
+            Assert.Equal("edited from the console", edited.Description);
         }
     }
 }

@@ -39,6 +39,12 @@ namespace EasyAzure.SqlAzure
             set { _modifyDate = value; }
         }
 
+        /// <summary>
+        /// The console sets "server;admin;adminpassword;login" here; its editor changes the
+        /// login's password.
+        /// </summary>
+        [System.ComponentModel.PasswordPropertyText(true)]
+        [System.ComponentModel.Editor("LazybonesCloudConsole.TypeEditors.SqlAzureLoginPasswordTypeEditor, LazybonesCloudConsole", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         public string Password
         {
             get { return _password; }

@@ -33,12 +33,22 @@ namespace EasyAzure.SqlAzure
             set { _location = value; }
         }
 
+        /// <summary>
+        /// The console sets the server name here; its editor (named by string, as this library
+        /// can't reference the console) opens the server's firewall rules.
+        /// </summary>
+        [System.ComponentModel.Editor("LazybonesCloudConsole.TypeEditors.SqlAzureServerFirewallTypeEditor, LazybonesCloudConsole", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         public string FirewallRules
         {
             get { return _firewallRules; }
             set { _firewallRules = value; }
         }
 
+        /// <summary>
+        /// The console sets the server name here; its editor resets the administrator password.
+        /// </summary>
+        [System.ComponentModel.PasswordPropertyText(true)]
+        [System.ComponentModel.Editor("LazybonesCloudConsole.TypeEditors.SqlAzureServerPasswordTypeEditor, LazybonesCloudConsole", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         public string Password
         {
             get { return _password; }

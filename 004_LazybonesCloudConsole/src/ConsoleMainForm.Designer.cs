@@ -38,6 +38,8 @@ namespace LazybonesCloudConsole
             this.gbHostedService = new System.Windows.Forms.GroupBox();
             this.cmdDeleteHosting = new System.Windows.Forms.Button();
             this.cmdCreateHosting = new System.Windows.Forms.Button();
+            this.cmdCreateStorage = new System.Windows.Forms.Button();
+            this.cmdEditStorage = new System.Windows.Forms.Button();
             this.gbDeployment = new System.Windows.Forms.GroupBox();
             this.cmdStopInstance = new System.Windows.Forms.Button();
             this.cmdStartInstance = new System.Windows.Forms.Button();
@@ -205,7 +207,7 @@ namespace LazybonesCloudConsole
             // 
             this.splitContainer6.Panel2.Controls.Add(this.pgObjectProperty);
             this.splitContainer6.Size = new System.Drawing.Size(316, 394);
-            this.splitContainer6.SplitterDistance = 229;
+            this.splitContainer6.SplitterDistance = 258;
             this.splitContainer6.TabIndex = 0;
             // 
             // panel3
@@ -215,17 +217,19 @@ namespace LazybonesCloudConsole
             this.panel3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel3.Location = new System.Drawing.Point(0, 0);
             this.panel3.Name = "panel3";
-            this.panel3.Size = new System.Drawing.Size(316, 229);
+            this.panel3.Size = new System.Drawing.Size(316, 258);
             this.panel3.TabIndex = 0;
             // 
             // gbHostedService
             // 
+            this.gbHostedService.Controls.Add(this.cmdEditStorage);
+            this.gbHostedService.Controls.Add(this.cmdCreateStorage);
             this.gbHostedService.Controls.Add(this.cmdDeleteHosting);
             this.gbHostedService.Controls.Add(this.cmdCreateHosting);
             this.gbHostedService.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.gbHostedService.Location = new System.Drawing.Point(6, 3);
             this.gbHostedService.Name = "gbHostedService";
-            this.gbHostedService.Size = new System.Drawing.Size(310, 53);
+            this.gbHostedService.Size = new System.Drawing.Size(310, 82);
             this.gbHostedService.TabIndex = 1;
             this.gbHostedService.TabStop = false;
             this.gbHostedService.Text = "Hosted Service";
@@ -251,6 +255,27 @@ namespace LazybonesCloudConsole
             this.cmdCreateHosting.UseVisualStyleBackColor = true;
             this.cmdCreateHosting.Click += new System.EventHandler(this.cmdCreateHosting_Click);
             // 
+            // cmdCreateStorage
+            // 
+            this.cmdCreateStorage.Location = new System.Drawing.Point(30, 49);
+            this.cmdCreateStorage.Name = "cmdCreateStorage";
+            this.cmdCreateStorage.Size = new System.Drawing.Size(125, 23);
+            this.cmdCreateStorage.TabIndex = 2;
+            this.cmdCreateStorage.Text = "New Storage";
+            this.cmdCreateStorage.UseVisualStyleBackColor = true;
+            this.cmdCreateStorage.Click += new System.EventHandler(this.cmdCreateStorage_Click);
+            // 
+            // cmdEditStorage
+            // 
+            this.cmdEditStorage.Enabled = false;
+            this.cmdEditStorage.Location = new System.Drawing.Point(161, 49);
+            this.cmdEditStorage.Name = "cmdEditStorage";
+            this.cmdEditStorage.Size = new System.Drawing.Size(125, 23);
+            this.cmdEditStorage.TabIndex = 3;
+            this.cmdEditStorage.Text = "Edit Storage";
+            this.cmdEditStorage.UseVisualStyleBackColor = true;
+            this.cmdEditStorage.Click += new System.EventHandler(this.cmdEditStorage_Click);
+            // 
             // gbDeployment
             // 
             this.gbDeployment.Controls.Add(this.cmdStopInstance);
@@ -261,7 +286,7 @@ namespace LazybonesCloudConsole
             this.gbDeployment.Controls.Add(this.cmdCreateDeployment);
             this.gbDeployment.Enabled = false;
             this.gbDeployment.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.gbDeployment.Location = new System.Drawing.Point(6, 73);
+            this.gbDeployment.Location = new System.Drawing.Point(6, 102);
             this.gbDeployment.Name = "gbDeployment";
             this.gbDeployment.Size = new System.Drawing.Size(310, 153);
             this.gbDeployment.TabIndex = 0;
@@ -992,6 +1017,8 @@ namespace LazybonesCloudConsole
         private System.Windows.Forms.GroupBox gbHostedService;
         private System.Windows.Forms.Button cmdDeleteHosting;
         private System.Windows.Forms.Button cmdCreateHosting;
+        private System.Windows.Forms.Button cmdCreateStorage;
+        private System.Windows.Forms.Button cmdEditStorage;
         private System.Windows.Forms.GroupBox gbDeployment;
         private System.Windows.Forms.Button cmdStopInstance;
         private System.Windows.Forms.Button cmdStartInstance;

@@ -525,6 +525,7 @@ namespace LazybonesCloudConsole
             // The Deployment group is disabled on every click and re-enabled only for the node
             // types handled below.
             gbDeployment.Enabled = false;
+            cmdEditStorage.Enabled = e.Node.Tag is StorageService;
 
 
             // Sanity checking
@@ -939,6 +940,42 @@ namespace LazybonesCloudConsole
         private void cmdCreateHosting_Click(object sender, EventArgs e)
         {
             using (WAHostingCreateNewForm dlg = new WAHostingCreateNewForm())
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    // Clear treeview
+                    tvHosting.Nodes.Clear();
+
+
+                    // Load hosted services
+                    LoadWAHostedServices();
+
+
+                    // Load storage services
+                    LoadWAStorageServices();
+                }
+        }
+
+        private void cmdCreateStorage_Click(object sender, EventArgs e)
+        {
+            using (WAStorageCreateNewForm dlg = new WAStorageCreateNewForm())
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    // Clear treeview
+                    tvHosting.Nodes.Clear();
+
+
+                    // Load hosted services
+                    LoadWAHostedServices();
+
+
+                    // Load storage services
+                    LoadWAStorageServices();
+                }
+        }
+
+        private void cmdEditStorage_Click(object sender, EventArgs e)
+        {
+            using (WAStorageUpdateForm dlg = new WAStorageUpdateForm((tvHosting.SelectedNode.Tag as StorageService).ServiceName))
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // Clear treeview

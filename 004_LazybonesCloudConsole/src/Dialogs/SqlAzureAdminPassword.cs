@@ -184,6 +184,18 @@ namespace LazybonesCloudConsole.Dialogs
         }
 
         /// <summary>
+        /// Asks a new password of a login (or, with no LoginName, of the server's administrator)
+        /// </summary>
+        public SqlAzureAdminPassword(string ServerName, string LoginName, string Title, string Prompt)
+            : this(ServerName, LoginName)
+        {
+            this.Text = Title;
+            label4.Text = Prompt;
+            label2.Text = "Login:";
+            label2.Visible = lblAdminLogin.Visible = (LoginName != null);
+        }
+
+        /// <summary>
         /// The password entered; read it after ShowDialog returned DialogResult.OK
         /// </summary>
         public string SqlAzureAdminPwd

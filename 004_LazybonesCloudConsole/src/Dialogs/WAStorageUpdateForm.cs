@@ -55,6 +55,7 @@ namespace LazybonesCloudConsole.Dialogs
             {
                 Global.ServiceContext.StorageService.UpdateAccount(_serviceName, this.txtLabel.Text, this.txtDescription.Text, out _requestID);
                 MessageBox.Show("Storage account already updated successfully.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                this.DialogResult = DialogResult.OK;
                 Close();
 
             }
