@@ -44,7 +44,7 @@ namespace Tests
             string name = NewName(Prefix);
             Global.ServiceContext.HostingService.CreateHost(name, name, "", "Anywhere US", null, out _rid);
             Global.ServiceContext.HostingService.CreateDeployment(name, "Production", name + "-d", "http://127.0.0.1/p.cspkg", Encoding.UTF8.GetBytes(Config), name + " deployment", true, false, out _rid);
-            Ui.Run(() => Ui.Click(Main, "cmdLoadSubscription_Click"));
+            Ui.Run(() => Ui.Click(Main, "cmdLoadSubscription"));
             return name;
         }
 
@@ -86,12 +86,12 @@ namespace Tests
             ConsoleMainForm main = Ui.Loaded();
             string name = NewName("c5");
 
-            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting_Click"), f =>
+            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting"), f =>
             {
                 Ui.Text(f, "txtStorageName", name);
                 Ui.Text(f, "txtLabel", "C5 label");
                 Ui.Field<RadioButton>(f, "optLocation").Checked = true;
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
 
             Assert.True(HostExists(name), string.Join("\n", shown));
@@ -104,10 +104,10 @@ namespace Tests
             ConsoleMainForm main = Ui.Loaded();
             string name = NewName("c5");
 
-            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting_Click"), f =>
+            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting"), f =>
             {
                 Ui.Text(f, "txtStorageName", name);
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
                 f.DialogResult = DialogResult.Cancel;
             });
 
@@ -121,10 +121,10 @@ namespace Tests
             ConsoleMainForm main = Ui.Loaded();
             string name = NewName("c6");
             Global.ServiceContext.HostingService.CreateHost(name, name, "", null, "lazy-group", out _rid);
-            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription"));
 
             Ui.Select(main, "tvHosting", "Hosting Services", name);
-            Ui.Run(() => Ui.Click(main, "cmdDeleteHosting_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdDeleteHosting"));
 
             Assert.False(HostExists(name));
             Assert.Null(Ui.Select(main, "tvHosting", "Hosting Services", name));
@@ -136,14 +136,14 @@ namespace Tests
             ConsoleMainForm main = Ui.Loaded();
             string name = NewName("c7");
             Global.ServiceContext.HostingService.CreateHost(name, name, "", "Anywhere US", null, out _rid);
-            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription"));
             string package = Path.Combine(Environment.CurrentDirectory, "app.cspkg");
             string config = Path.Combine(Environment.CurrentDirectory, "app.cscfg");
             File.WriteAllText(package, "package");
             File.WriteAllText(config, Config);
 
             Ui.Select(main, "tvHosting", "Hosting Services", name);
-            Ui.Run(() => Ui.Click(main, "cmdCreateDeployment_Click"), f =>
+            Ui.Run(() => Ui.Click(main, "cmdCreateDeployment"), f =>
             {
                 ComboBox accounts = Ui.Field<ComboBox>(f, "cboStorageAccounts");
                 accounts.SelectedItem = accounts.Items.Cast<ListItem>().Single(i => i.Name == "lazystore");
@@ -152,7 +152,7 @@ namespace Tests
                 Ui.Field<RadioButton>(f, "optDeployToStaging").Checked = true;
                 Ui.Text(f, "txtPackageFilePath", package);
                 Ui.Text(f, "txtConfigurationFilePath", config);
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
 
             DeploymentSlot slot = Ui.Select(main, "tvHosting", "Hosting Services", name, "c7 deployment").Tag as DeploymentSlot;
@@ -168,7 +168,7 @@ namespace Tests
             string name = NewDeployedService(main, "c8");
 
             Ui.Select(main, "tvHosting", "Hosting Services", name, name + " deployment");
-            Ui.Run(() => Ui.Click(main, "cmdDeleteDeployment_Click"), f => Ui.Click(f, "cmdOK_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdDeleteDeployment"), f => Ui.Click(f, "cmdOK"));
 
             Assert.Empty(Ui.Select(main, "tvHosting", "Hosting Services", name).Nodes);
         }
@@ -180,9 +180,9 @@ namespace Tests
             string name = NewDeployedService(main, "c9");
 
             Ui.Select(main, "tvHosting", "Hosting Services", name, name + " deployment");
-            Ui.Run(() => Ui.Click(main, "cmdStopInstance_Click"), f => Ui.Click(f, "cmdOK_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdStopInstance"), f => Ui.Click(f, "cmdOK"));
             Assert.Equal("Suspended", (Ui.Select(main, "tvHosting", "Hosting Services", name, name + " deployment").Tag as DeploymentSlot).Status);
-            Ui.Run(() => Ui.Click(main, "cmdStartInstance_Click"), f => Ui.Click(f, "cmdOK_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdStartInstance"), f => Ui.Click(f, "cmdOK"));
             Assert.Equal("Running", (Ui.Select(main, "tvHosting", "Hosting Services", name, name + " deployment").Tag as DeploymentSlot).Status);
         }
 
@@ -195,7 +195,7 @@ namespace Tests
             accounts.SelectedItem = accounts.Items.Cast<ListItem>().Single(i => i.Name == "lazystore");
             ComboBox types = Ui.Field<ComboBox>(Main, "cboStorageType");
             types.SelectedItem = types.Items.Cast<ListItem>().Single(i => i.Value == Type);
-            return Ui.Run(() => Ui.Click(Main, "cmdLoadStroage_Click"));
+            return Ui.Run(() => Ui.Click(Main, "cmdLoadStorage"));
         }
 
         [Fact]
@@ -221,21 +221,21 @@ namespace Tests
             File.WriteAllText(file, "uploaded");
             LoadStorage(main, "blob");
 
-            Assert.Equal(new[] { "Information: ROOT BLOB container is created successfully." }, Ui.Run(() => Ui.Click(main, "cmdBLOB_CreateRootContainer_Click")));
-            Ui.Run(() => Ui.Click(main, "cmdBLOB_CreateContainer_Click"), f =>
+            Assert.Equal(new[] { "Information: ROOT BLOB container is created successfully." }, Ui.Run(() => Ui.Click(main, "cmdBLOB_CreateRootContainer")));
+            Ui.Run(() => Ui.Click(main, "cmdBLOB_CreateContainer"), f =>
             {
                 Ui.Text(f, "txtContainerName", container);
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
             Ui.Select(main, "tvStorageContainers", container);
-            Ui.Run(() => Ui.Click(main, "cmdBLOB_AddFile_Click"), f => Ui.OpenFile(f, file));
+            Ui.Run(() => Ui.Click(main, "cmdBLOB_AddFile"), f => Ui.OpenFile(f, file));
             LoadStorage(main, "blob");
             Assert.NotNull(Ui.Select(main, "tvStorageContainers", "$root"));
             Ui.Select(main, "tvStorageContainers", container, "upload.txt");
-            Ui.Run(() => Ui.Click(main, "cmdBLOB_DeleteFile_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdBLOB_DeleteFile"));
             LoadStorage(main, "blob");
             Assert.Empty(Ui.Select(main, "tvStorageContainers", container).Nodes);
-            Ui.Run(() => Ui.Click(main, "cmdBLOB_DeleteContainer_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdBLOB_DeleteContainer"));
 
             Assert.DoesNotContain(Storage().StorageAccount.CreateCloudBlobClient().ListContainers(), c => c.Name == container);
         }
@@ -256,11 +256,11 @@ namespace Tests
             {
                 Ui.Text(f, "txtCertName", "test certificate");
                 Ui.Text(f, "txtCertFile", pfx);
-                Ui.Click(f, "cmdAddFile_Click");
+                Ui.Click(f, "cmdAddFile");
                 Ui.Text(f, "txtPassword", "wrong");
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
                 Ui.Text(f, "txtPassword", "test");
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
 
             Assert.Equal(DialogResult.OK, result);
@@ -274,11 +274,11 @@ namespace Tests
         {
             ConsoleMainForm main = Ui.MainWindow();
 
-            Ui.Run(() => Ui.Click(main, "manageSubscriptionsMToolStripMenuItem_Click"), f =>
+            Ui.Run(() => Ui.Click(main, "manageSubscriptionsMToolStripMenuItem"), f =>
             {
                 Ui.Text(f, "txtSubscriptionName", "Second");
                 Ui.Text(f, "txtSubscriptionID", "00000000-0000-0000-0000-000000000002");
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
 
             ComboBox subscriptions = Ui.Field<ComboBox>(main, "cboSubscriptions");
@@ -290,8 +290,9 @@ namespace Tests
         public void NewServer_CreatesASqlAzureServerAndListsIt()
         {
             ConsoleMainForm main = Ui.Loaded();
+            Ui.Select(main, "tvSqlAzure", "SQL Azure", "lzsqlsrv01");
 
-            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateServer_Click"), f =>
+            List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateServer"), f =>
             {
                 if (!(f is LazybonesCloudConsole.Dialogs.SqlAzureNewServerForm))
                 {
@@ -301,7 +302,7 @@ namespace Tests
                 Ui.Text(f, "txtAdminLogin", "c13admin");
                 Ui.Text(f, "txtPassword", "C13#Strong1");
                 Ui.Text(f, "txtConfirmPassword", "C13#Strong1");
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
 
             string server = shown[0].Split('"')[1];
@@ -311,10 +312,10 @@ namespace Tests
         /// <summary>
         /// The first column of the list a Service Information window shows.
         /// </summary>
-        static string[] Listed(ConsoleMainForm Main, string MenuHandler, string List)
+        static string[] Listed(ConsoleMainForm Main, string MenuItem, string List)
         {
             string[] items = null;
-            Ui.Run(() => Ui.Click(Main, MenuHandler), f =>
+            Ui.Run(() => Ui.Click(Main, MenuItem), f =>
             {
                 items = Ui.Field<ListView>(f, List).Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
                 f.DialogResult = DialogResult.OK;
@@ -327,9 +328,9 @@ namespace Tests
         {
             ConsoleMainForm main = Ui.Loaded();
 
-            Assert.Contains("North Europe", Listed(main, "availableDatacenterLocationsToolStripMenuItem_Click", "lvLocations"));
-            Assert.Contains("WA-GUEST-OS-2.6_201110-01", Listed(main, "clientOSesOToolStripMenuItem_Click", "lvOSes"));
-            Assert.Contains("lazy-group", Listed(main, "affinityGroupsAToolStripMenuItem_Click", "lvAffinityGroups"));
+            Assert.Contains("North Europe", Listed(main, "availableDatacenterLocationsToolStripMenuItem", "lvLocations"));
+            Assert.Contains("WA-GUEST-OS-2.6_201110-01", Listed(main, "clientOSesOToolStripMenuItem", "lvOSes"));
+            Assert.Contains("lazy-group", Listed(main, "affinityGroupsAToolStripMenuItem", "lvAffinityGroups"));
         }
 
         [Fact]
@@ -338,7 +339,7 @@ namespace Tests
             ConsoleMainForm main = Ui.MainWindow();
             string shown = null;
 
-            Ui.Run(() => Ui.Click(main, "aboutAToolStripMenuItem_Click"), f =>
+            Ui.Run(() => Ui.Click(main, "aboutAToolStripMenuItem"), f =>
             {
                 shown = string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text));
                 f.DialogResult = DialogResult.OK;
@@ -380,16 +381,16 @@ namespace Tests
                     Ui.Text(f, "txtRuleName", rule);
                     Ui.Text(f, "txtStartIP", "10.9.0.1");
                     Ui.Text(f, "txtEndIP", "10.9.0.9");
-                    Ui.Click(f, "cmdOK_Click");
+                    Ui.Click(f, "cmdOK");
                     return;
                 }
                 listed = Rules(f);
-                Ui.Click(f, "cmdAddRule_Click");
+                Ui.Click(f, "cmdAddRule");
                 added = Rules(f);
                 Ui.Field<ListView>(f, "lvFirewallRules").Items.Cast<ListViewItem>().Single(i => i.Text == rule).Selected = true;
-                Ui.Click(f, "cmdDeleteRule_Click");
+                Ui.Click(f, "cmdDeleteRule");
                 deleted = Rules(f);
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
 
             Assert.Contains("Office 10.1.0.1-10.1.0.254", listed);
@@ -404,19 +405,19 @@ namespace Tests
             ConsoleMainForm main = Ui.Loaded();
             string requestID = null;
             string server = Global.ServiceContext.SQLAzureService.Create("c13admin", "C13#Strong1", "North Europe", out requestID);
-            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription_Click"));
+            Ui.Run(() => Ui.Click(main, "cmdLoadSubscription"));
             SqlAzureServer entity = Ui.Select(main, "tvSqlAzure", "SQL Azure", server).Tag as SqlAzureServer;
             Assert.True(TypeDescriptor.GetProperties(entity)["Password"].Attributes.Contains(PasswordPropertyTextAttribute.Yes));
 
             List<string> weak = Edit(entity, "Password", f =>
             {
                 Ui.Text(f, "txtPassword", "weak");
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
             List<string> reset = Edit(entity, "Password", f =>
             {
                 Ui.Text(f, "txtPassword", "C13#Renewed2");
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
 
             Assert.StartsWith("Error: Administrator password cannot be reset because:", Assert.Single(weak));
@@ -430,22 +431,22 @@ namespace Tests
             ConsoleMainForm main = Ui.Loaded();
             string name = NewName("c10");
 
-            Ui.Run(() => Ui.Click(main, "cmdCreateStorage_Click"), f =>
+            Ui.Run(() => Ui.Click(main, "cmdCreateStorage"), f =>
             {
                 Ui.Text(f, "txtStorageName", name);
                 Ui.Text(f, "txtLabel", "C10 label");
                 Ui.Field<RadioButton>(f, "optAffinityGroup").Checked = true;
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
             StorageService created = Ui.Select(main, "tvHosting", "Storage Services", name).Tag as StorageService;
             Assert.True(Ui.Field<Button>(main, "cmdEditStorage").Enabled);
             string shownLabel = null;
-            Ui.Run(() => Ui.Click(main, "cmdEditStorage_Click"), f =>
+            Ui.Run(() => Ui.Click(main, "cmdEditStorage"), f =>
             {
                 shownLabel = Ui.Field<TextBox>(f, "txtLabel").Text;
                 Ui.Text(f, "txtLabel", "C10 edited");
                 Ui.Text(f, "txtDescription", "edited from the console");
-                Ui.Click(f, "cmdOK_Click");
+                Ui.Click(f, "cmdOK");
             });
 
             Assert.Equal("lazy-group", created.AffinityGroup);

@@ -792,6 +792,7 @@ namespace LazybonesCloudConsole
             this.manageSubscriptionsMToolStripMenuItem.Name = "manageSubscriptionsMToolStripMenuItem";
             this.manageSubscriptionsMToolStripMenuItem.Size = new System.Drawing.Size(225, 22);
             this.manageSubscriptionsMToolStripMenuItem.Text = "Manage Subscriptions (&M)";
+            this.manageSubscriptionsMToolStripMenuItem.Click += new System.EventHandler(this.manageSubscriptionsMToolStripMenuItem_Click);
             // 
             // toolStripMenuItem1
             // 
