@@ -314,6 +314,13 @@ namespace Tests
                 Assert.Equal(403, Fails(() => ctx.LocationService.GetLocations(out _rid)).HttpStatusCode);
                 ctx.ChangeSubscription(cert.Thumbprint, Subscription);
                 Assert.Contains("lazyweb", ctx.HostingService.ListHosts(out _rid));
+
+                // Providers that were never loaded stay null through a change.
+                ServiceManagementContext hostingOnly = new ServiceManagementContext(cert, "00000000-0000-0000-0000-0000000000ff");
+                hostingOnly.LoadHostingManagmentProvider(new WAHostingService());
+                hostingOnly.ChangeSubscription(Subscription);
+                Assert.Contains("lazyweb", hostingOnly.HostingService.ListHosts(out _rid));
+                Assert.Null(hostingOnly.LocationService);
             }
             finally
             {
@@ -348,6 +355,19 @@ namespace Tests
             Assert.Equal(Code, e.Code);
             Assert.False(string.IsNullOrEmpty(e.Error));
             Assert.Equal(e.Error, e.Message);
+        }
+
+        [Fact]
+        public void UnreachableHost_IsAWAExceptionWithStatusZero()
+        {
+            System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+
+            WAException e = Fails(() => new Network(new X509Certificate2(CertPath, "test")).PerformHttpGetRequest("http://localhost:" + port + "/", ServiceVersions.Ver20091001, out _rid));
+            Assert.Equal(0, e.HttpStatusCode);
+            Assert.Equal("ConnectFailure", e.Code);
         }
 
         [Theory]

@@ -275,8 +275,12 @@ namespace EasyAzure.Core
         private static WAException HandleHttpException(WebException e)
         {
             // GetResponse raises a WebException for error statuses such as 4xx and 5xx, and for
-            // those Response holds the service's reply body.
+            // those Response holds the service's reply body. A timeout or an unreachable host
+            // leaves no Response: that error keeps its WebException status and message, with
+            // HttpStatusCode 0.
             HttpWebResponse response = e.Response as HttpWebResponse;
+            if (response == null)
+                return new WAException(0, e.Status.ToString(), e.Message);
 
             StreamReader readErrorStream = new StreamReader(response.GetResponseStream());
             string stringResponse = readErrorStream.ReadToEnd();
@@ -292,7 +296,16 @@ namespace EasyAzure.Core
             // Clearing the resolver stops the parser from fetching external DTDs or entities named
             // in the error body, so parsing never makes network or file access of its own.
             xmlDoc.XmlResolver = null;
-            xmlDoc.LoadXml(stringResponse);
+            // A body that is not XML, or lacks Error/Code or Error/Message, keeps the HTTP status
+            // with the body text as the message.
+            try
+            {
+                xmlDoc.LoadXml(stringResponse);
+            }
+            catch (XmlException)
+            {
+                return new WAException((int)response.StatusCode, "ERROR_UNKNOWN_HTTP_EXCEPTION", stringResponse);
+            }
 
             XmlNamespaceManager nsmanager = new XmlNamespaceManager(xmlDoc.NameTable);
             // The prefix "s" is bound to whatever namespace the root element uses, so the XPath
@@ -302,8 +315,8 @@ namespace EasyAzure.Core
 
             WAException waEx = null;
             waEx = new WAException((int)response.StatusCode,
-                                   xmlDoc.DocumentElement.SelectSingleNode("//s:Error/s:Code", nsmanager).InnerText,
-                                   xmlDoc.DocumentElement.SelectSingleNode("//s:Error/s:Message", nsmanager).InnerText);
+                                   xmlDoc.DocumentElement.SelectSingleNode("//s:Error/s:Code", nsmanager)?.InnerText ?? "ERROR_UNKNOWN_HTTP_EXCEPTION",
+                                   xmlDoc.DocumentElement.SelectSingleNode("//s:Error/s:Message", nsmanager)?.InnerText ?? stringResponse);
 
             xmlDoc = null;
             response.Close();
@@ -468,19 +481,20 @@ namespace EasyAzure.Core
         }
 
         /// <summary>
-        /// Reloads each current provider instance so it picks up the current certificate and
-        /// subscription. Order does not matter, since each load touches only its own provider.
+        /// Reloads each loaded provider instance so it picks up the current certificate and
+        /// subscription; providers never loaded stay null. Order does not matter, since each load
+        /// touches only its own provider.
         /// </summary>
         private void RefreshManagementProviders()
         {
-            LoadAffinityGroupManagmentProvider(_affinityGroupManagement);
-            LoadCertificateManagementProvider(_certificateManagement);
-            LoadHostingManagmentProvider(_hostingManagement);
-            LoadLocationManagmentProvider(_locationManagement);
-            LoadOSManagmentProvider(_osManagement);
-            LoadStorageManagmentProvider(_storageManagement);
-            LoadTrackingManagmentProvider(_trackingStatus);
-            LoadSQLAzureManagementProvider(_sqlazureManagement);
+            if (_affinityGroupManagement != null) LoadAffinityGroupManagmentProvider(_affinityGroupManagement);
+            if (_certificateManagement != null) LoadCertificateManagementProvider(_certificateManagement);
+            if (_hostingManagement != null) LoadHostingManagmentProvider(_hostingManagement);
+            if (_locationManagement != null) LoadLocationManagmentProvider(_locationManagement);
+            if (_osManagement != null) LoadOSManagmentProvider(_osManagement);
+            if (_storageManagement != null) LoadStorageManagmentProvider(_storageManagement);
+            if (_trackingStatus != null) LoadTrackingManagmentProvider(_trackingStatus);
+            if (_sqlazureManagement != null) LoadSQLAzureManagementProvider(_sqlazureManagement);
         }
 
         /// <summary>
