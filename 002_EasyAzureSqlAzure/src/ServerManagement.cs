@@ -59,8 +59,7 @@ namespace EasyAzure.SqlAzure
             byte[] bResult = net.PerformHttpPostRequest(endpointUrl, ServiceVersions.SQLAzure1_0, System.Text.Encoding.UTF8.GetBytes(xmlDoc.InnerXml), out RequestID);
 
 
-            // The response is parsed from a temp file that is never deleted, so every call leaves
-            // one file behind.
+            // The response is parsed from a temp file, deleted once loaded.
             FileInfo fi = new FileInfo(System.IO.Path.GetTempFileName());
             FileStream fs = fi.OpenWrite();
             fs.Write(bResult, 0, bResult.Length);
@@ -70,6 +69,7 @@ namespace EasyAzure.SqlAzure
             // entities named in the response.
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(fi.FullName);
+            fi.Delete();
             ns = new XmlNamespaceManager(xmlDoc.NameTable);
             ns.AddNamespace("s", "http://schemas.microsoft.com/sqlazure/2010/12/");
             // Returns the name the service gave the new server; a missing ServerName element
@@ -184,6 +184,7 @@ namespace EasyAzure.SqlAzure
             fs.Write(bResult, 0, bResult.Length);
             fs.Close();
             xmlDoc.Load(fi.FullName);
+            fi.Delete();
             ns = new XmlNamespaceManager(xmlDoc.NameTable);
             ns.AddNamespace("s", "http://schemas.microsoft.com/sqlazure/2010/12/");
             // IPAddress.Parse throws if the returned text is not a valid address.

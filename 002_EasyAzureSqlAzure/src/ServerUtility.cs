@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
 
 namespace EasyAzure.SqlAzure
 {
@@ -91,71 +92,88 @@ namespace EasyAzure.SqlAzure
         public SqlAzureDatabase[] GetDatabases()
         {
             SqlConnection conn = PrepareConnection("master");
-            
-            SqlCommand cmd = new SqlCommand("SELECT name, create_date, compatibility_level, collation_name FROM sys.databases", conn);
-            // CloseConnection ties the connection's lifetime to the reader, so closing the reader
-            // below also closes the connection.
-            SqlDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
-            List<SqlAzureDatabase> rets = new List<SqlAzureDatabase>();
-            while (reader.Read())
+            try
             {
-                rets.Add(new SqlAzureDatabase()
-                                    {
-                                        DatabaseName = reader.GetValue(0).ToString(),
-                                        CompatibilityLevel = reader.GetValue(2).ToString(),
-                                        CreateDate = reader.GetValue(1).ToString(),
-                                        CollationName = reader.GetValue(3).ToString()
-                                    });
+                SqlCommand cmd = new SqlCommand("SELECT name, create_date, compatibility_level, collation_name FROM sys.databases", conn);
+                // CloseConnection ties the connection's lifetime to the reader, so closing the reader
+                // below also closes the connection.
+                SqlDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
+                List<SqlAzureDatabase> rets = new List<SqlAzureDatabase>();
+                while (reader.Read())
+                {
+                    rets.Add(new SqlAzureDatabase()
+                                        {
+                                            DatabaseName = reader.GetValue(0).ToString(),
+                                            CompatibilityLevel = reader.GetValue(2).ToString(),
+                                            CreateDate = reader.GetValue(1).ToString(),
+                                            CollationName = reader.GetValue(3).ToString()
+                                        });
+                }
+
+                // An exception while reading skips this Close; the finally closes the connection.
+                reader.Close();
+
+                return rets.ToArray();
             }
-
-            // An exception while reading skips this Close, and the connection then stays open.
-            reader.Close();
-
-            return rets.ToArray();
-
+            finally
+            {
+                conn.Close();
+            }
         }
 
         /// <summary>
-        /// DatabaseName is not used; the query runs against master.
+        /// The query runs against the named database.
         /// </summary>
         public string[] GetTables(string DatabaseName)
         {
 
-            SqlConnection conn = PrepareConnection("master");
+            SqlConnection conn = PrepareConnection(DatabaseName);
+            try
+            {
+                // Without a comma, modify_date is read as an alias of name, so only one column comes
+                // back.
+                SqlCommand cmd = new SqlCommand("SELECT name modify_date FROM sys.tables", conn);
+                SqlDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
+                List<string> rets = new List<string>();
+                while (reader.Read())
+                    rets.Add(reader.GetValue(0).ToString());
+                reader.Close();
 
-            // Without a comma, modify_date is read as an alias of name, so only one column comes
-            // back.
-            SqlCommand cmd = new SqlCommand("SELECT name modify_date FROM sys.tables", conn);
-            SqlDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
-            List<string> rets = new List<string>();
-            while (reader.Read())
-                rets.Add(reader.GetValue(0).ToString());
-            reader.Close();
-
-            return rets.ToArray();
+                return rets.ToArray();
+            }
+            finally
+            {
+                conn.Close();
+            }
         }
 
 
         public SqlAzureLogin[] GetLogins()
         {
             SqlConnection conn = PrepareConnection("master");
-
-            SqlCommand cmd = new SqlCommand("SELECT name, default_language_name, create_date, modify_date  FROM sys.sql_logins", conn);
-            SqlDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
-            List<SqlAzureLogin> rets = new List<SqlAzureLogin>();
-            while (reader.Read())
+            try
             {
-                rets.Add(new SqlAzureLogin()
+                SqlCommand cmd = new SqlCommand("SELECT name, default_language_name, create_date, modify_date  FROM sys.sql_logins", conn);
+                SqlDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
+                List<SqlAzureLogin> rets = new List<SqlAzureLogin>();
+                while (reader.Read())
                 {
-                    LoginName = reader.GetValue(0).ToString(),
-                    Language = reader.GetValue(1).ToString(),
-                    CreateDate = reader.GetValue(2).ToString(),
-                    ModifyDate = reader.GetValue(3).ToString()
-                });
-            }
-            reader.Close();
+                    rets.Add(new SqlAzureLogin()
+                    {
+                        LoginName = reader.GetValue(0).ToString(),
+                        Language = reader.GetValue(1).ToString(),
+                        CreateDate = reader.GetValue(2).ToString(),
+                        ModifyDate = reader.GetValue(3).ToString()
+                    });
+                }
+                reader.Close();
 
-            return rets.ToArray();
+                return rets.ToArray();
+            }
+            finally
+            {
+                conn.Close();
+            }
         }
 
         public void ChangeLoginPassword(string LoginName, string Password)
@@ -243,8 +261,8 @@ namespace EasyAzure.SqlAzure
         }
 
         /// <summary>
-        /// The result type is chosen by the first word only: text starting with SELECT (any case)
-        /// is filled into a DataTable, anything else runs as a non-query.
+        /// The result type is chosen by the first word after any leading whitespace and comments:
+        /// SELECT or WITH (any case) is filled into a DataTable, anything else runs as a non-query.
         /// </summary>
         public ISqlAzureRunSQLResult RunSQL(string DatabaseName, string SqlStatement)
         {
@@ -254,9 +272,7 @@ namespace EasyAzure.SqlAzure
                
 
                 SqlCommand cmd = new SqlCommand(SqlStatement, conn);
-                // Leading whitespace or a comment before SELECT sends a query down the non-query
-                // path, where its rows are dropped.
-                if (SqlStatement.ToUpper().IndexOf("SELECT") == 0)
+                if (Regex.IsMatch(SqlStatement, @"^(\s|--[^\n]*|/\*.*?\*/)*(SELECT|WITH)", RegexOptions.IgnoreCase | RegexOptions.Singleline))
                 {
                     SqlDataAdapter adapter = new SqlDataAdapter(cmd);
                     System.Data.DataTable dt = new System.Data.DataTable();

@@ -208,7 +208,7 @@ namespace LazybonesCloudConsole.Dialogs
         /// </summary>
         private void cmdRun_Click(object sender, EventArgs e)
         {
-            // RunSQL picks a query by a leading SELECT, so surrounding blanks are dropped.
+            // Surrounding blanks are dropped; RunSQL picks a query by a leading SELECT or WITH.
             string sqlStatement = txtSQL.Text.Trim();
             if (string.IsNullOrEmpty(sqlStatement))
             {
