@@ -66,6 +66,19 @@ namespace Tests
             Assert.False(string.IsNullOrEmpty(account.PrimaryAccessKey));
             Assert.Equal("lazyadmin", (Ui.Select(main, "tvSqlAzure", "SQL Azure", "lzsqlsrv01").Tag as SqlAzureServer).AdminLoginName);
         }
+
+        [Fact]
+        public void Go_WithNoSubscriptionAsksForOne()
+        {
+            Ui.MainWindow();
+            File.Delete("Subscriptions.xml");
+
+            using (ConsoleMainForm empty = new ConsoleMainForm())
+            {
+                empty.Show();
+                Assert.Equal(new[] { "Subscription: Please select the subscription you want to use." }, Ui.Run(() => Ui.Click(empty, "cmdLoadSubscription")));
+            }
+        }
     
         [Fact]
         public void PropertyGrids_ShowTheSelectedEntityAndOfferLocations()
@@ -123,6 +136,11 @@ namespace Tests
             Global.ServiceContext.HostingService.CreateHost(name, name, "", null, "lazy-group", out _rid);
             Ui.Run(() => Ui.Click(main, "cmdLoadSubscription"));
 
+            // A slot picked after its service offers no Delete Hosting.
+            Ui.Select(main, "tvHosting", "Hosting Services", "lazyweb");
+            Ui.Select(main, "tvHosting", "Hosting Services", "lazyweb", "Lazybones web v1");
+            Ui.Run(() => Ui.Click(main, "cmdDeleteHosting"));
+            Assert.True(HostExists("lazyweb"));
             Ui.Select(main, "tvHosting", "Hosting Services", name);
             Ui.Run(() => Ui.Click(main, "cmdDeleteHosting"));
 
@@ -159,6 +177,9 @@ namespace Tests
             Assert.Equal("Staging", slot.Slot);
             Assert.NotNull(Ui.Select(main, "tvHosting", "Hosting Services", name, "c7 deployment", "Roles", "Instances", "WorkerRole1_IN_1"));
             Assert.Contains(Storage().StorageAccount.CreateCloudBlobClient().GetContainerReference("temporarydeploy").ListBlobs(), b => b.Uri.AbsolutePath.EndsWith("/app.cspkg"));
+            // Neither local file is left open.
+            File.Open(package, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            File.Open(config, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]
@@ -210,6 +231,10 @@ namespace Tests
 
             Assert.IsType<CloudBlob>(Ui.Select(main, "tvStorageContainers", container, "logs", "day one.txt").Tag);
             Assert.True(Ui.Field<GroupBox>(main, "gbBLOB").Enabled);
+            LoadStorage(main, "table");
+            Assert.True(Ui.Field<GroupBox>(main, "gbTable").Enabled);
+            LoadStorage(main, "queue");
+            Assert.True(Ui.Field<GroupBox>(main, "gbQueue").Enabled);
         }
 
         [Fact]

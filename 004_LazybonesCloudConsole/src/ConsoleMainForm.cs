@@ -94,6 +94,11 @@ namespace LazybonesCloudConsole
 
         private void cmdLoadSubscription_Click(object sender, EventArgs e)
         {
+            // Is any subscription selected?
+            if (cboSubscriptions.SelectedIndex == -1)
+            { MessageBox.Show("Please select the subscription you want to use.", "Subscription", MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
+
+
             // Clear treeview
             tvHosting.Nodes.Clear();
             tvSqlAzure.Nodes.Clear();
@@ -398,6 +403,7 @@ namespace LazybonesCloudConsole
                 fo.Write(Encoding.UTF8.GetBytes(strContent), 0, Encoding.UTF8.GetByteCount(strContent));
                 fo.Close();
                 xmldoc.Load(fi.FullName);
+                fi.Delete();
             }
 
             nsmgr = new XmlNamespaceManager(xmldoc.NameTable);
@@ -526,6 +532,7 @@ namespace LazybonesCloudConsole
             // types handled below.
             gbDeployment.Enabled = false;
             cmdEditStorage.Enabled = e.Node.Tag is StorageService;
+            cmdDeleteHosting.Enabled = e.Node.Tag is HostedService;
 
 
             // Sanity checking
@@ -726,7 +733,7 @@ namespace LazybonesCloudConsole
         private void EnumerateBlobDirectoryContainers(TreeNode TreeNodeParentContainer, CloudBlobDirectory BlobDirectory)
         {
             // Update the path in the treenode
-            string[] splitted = Path.GetDirectoryName(BlobDirectory.Uri.AbsolutePath).Split(new string[] { "%20", "\\", "/" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] splitted = Path.GetDirectoryName(BlobDirectory.Uri.AbsolutePath).Split(new string[] { "\\", "/" }, StringSplitOptions.RemoveEmptyEntries);
 
 
             // Create node for directory
@@ -796,6 +803,9 @@ namespace LazybonesCloudConsole
 
 
             tableClient = null;
+
+            // Update the display status of this section
+            gbTable.Enabled = true;
         }
 
 
@@ -836,6 +846,9 @@ namespace LazybonesCloudConsole
 
 
             queueClient = null;
+
+            // Update the display status of this section
+            gbQueue.Enabled = true;
         }
 
 
@@ -1077,6 +1090,7 @@ namespace LazybonesCloudConsole
                     // The whole file is read into memory, and the length is cast to int, so the
                     // size must fit in an int.
                     byte[] content = br.ReadBytes((int)br.BaseStream.Length);
+                    br.Close();
 
 
                     // Do upload

@@ -168,6 +168,8 @@ namespace LazybonesCloudConsole.Dialogs
             // This value is true only when the existing blobs are used. DoWork reads it to choose
             // between uploading local files and downloading the config blob.
             parameter.UsePackageOnCloud = upload;
+            parameter.PackageFilePath = txtPackageFilePath.Text;
+            parameter.ConfigurationFilePath = txtConfigurationFilePath.Text;
 
             // The URIs are taken whenever a combo has a selection, even in file mode. DoWork only
             // reads them when UsePackageOnCloud is true.
@@ -255,13 +257,15 @@ namespace LazybonesCloudConsole.Dialogs
                 CloudBlobContainer cbc = bc.GetContainerReference("temporarydeploy");
                 cbc.CreateIfNotExist();
 
-                BinaryReader br1 = new BinaryReader(new FileStream(txtPackageFilePath.Text, FileMode.Open, FileAccess.Read));
-                BinaryReader br2 = new BinaryReader(new FileStream(txtConfigurationFilePath.Text, FileMode.Open, FileAccess.Read));
+                BinaryReader br1 = new BinaryReader(new FileStream(p.PackageFilePath, FileMode.Open, FileAccess.Read));
+                BinaryReader br2 = new BinaryReader(new FileStream(p.ConfigurationFilePath, FileMode.Open, FileAccess.Read));
 
                 byte[] file_pkg = br1.ReadBytes((int)br1.BaseStream.Length);
                 file_cfg = br2.ReadBytes((int)br2.BaseStream.Length);
+                br1.Close();
+                br2.Close();
 
-                CloudBlockBlob tempBlockBlob = cbc.GetBlockBlobReference(Path.GetFileName(txtPackageFilePath.Text));
+                CloudBlockBlob tempBlockBlob = cbc.GetBlockBlobReference(Path.GetFileName(p.PackageFilePath));
                 tempBlockBlob.UploadByteArray(file_pkg);
 
                 file_url = tempBlockBlob.Uri.AbsoluteUri;
@@ -274,8 +278,8 @@ namespace LazybonesCloudConsole.Dialogs
                 file_cfg = cbl.DownloadByteArray();
             }
 
-            // The config bytes are written to a temp file and loaded as XML. Malformed config
-            // therefore fails here, before any deployment request is sent.
+            // The config bytes are written to a temp file, loaded as XML and the file deleted.
+            // Malformed config therefore fails here, before any deployment request is sent.
             FileInfo fi2 = new FileInfo(Path.GetTempFileName());
             FileStream fs = fi2.OpenWrite();
             fs.Write(file_cfg, 0, file_cfg.Length);
@@ -285,6 +289,7 @@ namespace LazybonesCloudConsole.Dialogs
             // config might reference.
             xd.XmlResolver = null;
             xd.Load(fi2.FullName);
+            fi2.Delete();
 
             bwDeployProgress.ReportProgress(50);
             

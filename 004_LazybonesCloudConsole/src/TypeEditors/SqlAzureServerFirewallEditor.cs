@@ -339,7 +339,8 @@ namespace LazybonesCloudConsole.TypeEditors
             xDoc.XmlResolver = null;
             XmlNamespaceManager ns = null;
 
-            // The response is written as UTF-8 to a new temp file and parsed from there.
+            // The response is written as UTF-8 to a new temp file, parsed from there and the file
+            // deleted.
             // GetByteCount equals the length of the GetBytes array. A null response makes GetBytes
             // throw.
             FileInfo fi = new FileInfo(Path.GetTempFileName());
@@ -348,6 +349,7 @@ namespace LazybonesCloudConsole.TypeEditors
             stream.Close();
             
             xDoc.Load(fi.FullName);
+            fi.Delete();
             ns = new XmlNamespaceManager(xDoc.NameTable);
             // This namespace differs from the Windows Azure one used elsewhere, and the "s" prefix
             // must map to it for the XPath queries to match.
