@@ -549,7 +549,6 @@ namespace LazybonesCloudConsole
                 // On a hosted service only Create Deployment stays usable. The slot and instance
                 // commands need a deployment node.
                 gbDeployment.Enabled = true;
-                cmdDeleteHosting.Enabled = true;
                 cmdUpgradeDeployment.Enabled = cmdChangeConfiguration.Enabled = cmdDeleteDeployment.Enabled = false;
                 cmdStopInstance.Enabled = cmdStartInstance.Enabled = false;
             }
