@@ -12,10 +12,10 @@ start_services
 # management certificate (empty password) to add in the connect dialog.
 APP=.run/app
 mkdir -p "$APP"
-cp -r 004_LazybonesCloudConsole/bin/Release/net48/. "$APP/"
+cp -r LazybonesCloudConsole/bin/Release/net48/. "$APP/"
 sed -e "s|key=\"ManagementURLPrefix\" value=\"\"|key=\"ManagementURLPrefix\" value=\"http://127.0.0.1:$MGMT_PORT\"|" \
     -e "s|</appSettings>|  <add key=\"StorageEndpoint\" value=\"http://127.0.0.1\" />\n  </appSettings>|" \
-    004_LazybonesCloudConsole/App.config > "$APP/LazybonesCloudConsole.exe.config"
+    LazybonesCloudConsole/App.config > "$APP/LazybonesCloudConsole.exe.config"
 [ -f "$APP/Subscriptions.xml" ] || echo '<subscriptions><subscription name="Local stand-in" id="00000000-0000-0000-0000-000000000001"/></subscriptions>' > "$APP/Subscriptions.xml"
 if [ ! -f "$APP/management.pfx" ]; then
     openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=Lazybones Management" -keyout "$APP/key.pem" -out "$APP/cert.pem" 2>/dev/null
