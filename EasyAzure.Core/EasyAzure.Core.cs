@@ -313,8 +313,7 @@ namespace EasyAzure.Core
             // them.
             nsmanager.AddNamespace("s", xmlDoc.DocumentElement.NamespaceURI);
 
-            WAException waEx = null;
-            waEx = new WAException((int)response.StatusCode,
+            WAException waEx = new WAException((int)response.StatusCode,
                                    xmlDoc.DocumentElement.SelectSingleNode("//s:Error/s:Code", nsmanager)?.InnerText ?? "ERROR_UNKNOWN_HTTP_EXCEPTION",
                                    xmlDoc.DocumentElement.SelectSingleNode("//s:Error/s:Message", nsmanager)?.InnerText ?? stringResponse);
 

@@ -260,7 +260,7 @@ namespace EasyAzure.WindowsAzure
             byte[] Result = null;
             string ResponseDeploymentDetails = null;
 
-            //*********------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>
             URL = string.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deployments/{2}", this._subscriptionID, HostName, DeploymentName);
 
             Result = new Network(_managementCert).PerformHttpGetRequest(URL, ServiceVersions.Ver20101028, out RequestID);
@@ -279,7 +279,7 @@ namespace EasyAzure.WindowsAzure
             byte[] Result = null;
             string ResponseDeploymentDetails = null;
 
-            //*****------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deploymentslots/{2}", this._subscriptionID, HostName, DeploymentSlotName);
 
             Result = new Network(_managementCert).PerformHttpGetRequest(URL, ServiceVersions.Ver20101028, out RequestID);
@@ -295,19 +295,19 @@ namespace EasyAzure.WindowsAzure
         public void SwapDeployment(string HostName, string ProductionDeploymentName, string StagingDeploymentName, out string RequestID)
         {
             string URL = null;
-            XmlDocument XmlCreateDeployment = null;
+            XmlDocument XmlSwap = null;
             XmlNamespaceManager NameSpaceMgr = null;
 
             if (string.IsNullOrEmpty(ProductionDeploymentName)) throw new WAException(ERROR_CODE.ERROR_PRODUCTION_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_PRODUCTION_DEPLOYMENT_NAME_IS_REQUIRED", "Production Deployment Name is required.");
             // The StagingDeploymentName parameter fills the SourceDeployment element below.
             if (string.IsNullOrEmpty(StagingDeploymentName)) throw new WAException(ERROR_CODE.ERROR_SOURCE_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_SOURCE_DEPLOYMENT_NAME_IS_REQUIRED", "Source Deployment Name is required.");
 
-            //*********-----https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}", this._subscriptionID, HostName);
 
-            XmlCreateDeployment = new XmlDocument();
+            XmlSwap = new XmlDocument();
 
-            XmlCreateDeployment.LoadXml(
+            XmlSwap.LoadXml(
                           "<?xml version='1.0' encoding='utf-8'?>\r\n"
                         + "                    <Swap xmlns='http://schemas.microsoft.com/windowsazure'>\r\n"
                         + "                        <Production></Production>\r\n"
@@ -315,15 +315,15 @@ namespace EasyAzure.WindowsAzure
                         + "                    </Swap>\r\n"
                         + "                    ");
 
-            NameSpaceMgr = new XmlNamespaceManager(XmlCreateDeployment.NameTable);
+            NameSpaceMgr = new XmlNamespaceManager(XmlSwap.NameTable);
             NameSpaceMgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
 
             // Production holds the name of the deployment now in production, and SourceDeployment
             // holds the other name. Both are checked above to be non-empty.
-            XmlCreateDeployment.SelectSingleNode("//s:Swap/s:Production", NameSpaceMgr).InnerText = ProductionDeploymentName;
-            XmlCreateDeployment.SelectSingleNode("//s:Swap/s:SourceDeployment", NameSpaceMgr).InnerText = StagingDeploymentName;
+            XmlSwap.SelectSingleNode("//s:Swap/s:Production", NameSpaceMgr).InnerText = ProductionDeploymentName;
+            XmlSwap.SelectSingleNode("//s:Swap/s:SourceDeployment", NameSpaceMgr).InnerText = StagingDeploymentName;
 
-            new Network(_managementCert).PerformHttpPostRequest(URL, ServiceVersions.Ver20101028, Encoding.UTF8.GetBytes(XmlCreateDeployment.InnerXml), out RequestID);
+            new Network(_managementCert).PerformHttpPostRequest(URL, ServiceVersions.Ver20101028, Encoding.UTF8.GetBytes(XmlSwap.InnerXml), out RequestID);
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace EasyAzure.WindowsAzure
         {
             string URL = null;
 
-            //*************--------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>
             URL = string.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deployments/{2}", this._subscriptionID, HostName, DeploymentName);
 
             new Network(_managementCert).PerformHttpDeleteRequest(URL, ServiceVersions.Ver20101028, out RequestID);
@@ -347,7 +347,7 @@ namespace EasyAzure.WindowsAzure
         {
             string URL = null;
 
-            //----****https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deploymentslots/{2}", this._subscriptionID, HostName, DeploymentSlotName);
 
             new Network(_managementCert).PerformHttpDeleteRequest(URL, ServiceVersions.Ver20101028, out RequestID);
@@ -366,7 +366,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_NAME_IS_REQUIRED", "Deployment Name is required.");
             if (string.IsNullOrEmpty(Configuration)) throw new WAException(ERROR_CODE.ERROR_CONFIGURATION_FILE_NAME_IS_REQUIRED, "ERROR_CONFIGURATION_FILE_NAME_IS_REQUIRED", "Configuration File Name is required.");
 
-            //************--------------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/?comp=config
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/?comp=config
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deployments/{2}/?comp=config", this._subscriptionID, HostName, DeploymentName);
 
             XmlChangeDeploymentConfigurations = new XmlDocument();
@@ -399,7 +399,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentSlotName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED", "Deployment Slot Name is required.");
             if (string.IsNullOrEmpty(Configuration)) throw new WAException(ERROR_CODE.ERROR_CONFIGURATION_FILE_NAME_IS_REQUIRED, "ERROR_CONFIGURATION_FILE_NAME_IS_REQUIRED", "Configuration File Name is required.");
 
-            //***************-----------------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/?comp=config
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/?comp=config
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deploymentslots/{2}/?comp=config", this._subscriptionID, HostName, DeploymentSlotName);
 
             XmlChangeDeploymentConfigurations = new XmlDocument();
@@ -429,7 +429,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_NAME_IS_REQUIRED", "Deployment Name is required.");
             if (string.IsNullOrEmpty(Status)) throw new WAException(ERROR_CODE.ERROR_STATUS_IS_REQUIRED, "ERROR_STATUS_IS_REQUIRED", "Status is required.");
 
-            //*************---------------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/?comp=status
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/?comp=status
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deployments/{2}/?comp=status", this._subscriptionID, HostName, DeploymentName);
 
             XmlUpdateDeploymentStatus = new XmlDocument();
@@ -462,7 +462,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentSlotName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED", "Deployment Slot Name is required.");
             if (string.IsNullOrEmpty(Status)) throw new WAException(ERROR_CODE.ERROR_STATUS_IS_REQUIRED, "ERROR_STATUS_IS_REQUIRED", "Status is required.");
 
-            //**************----------------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/?comp=status
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/?comp=status
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deploymentslots/{2}/?comp=status", this._subscriptionID, HostName, DeploymentSlotName);
 
             XmlUpdateDeploymentStatus = new XmlDocument();
@@ -487,7 +487,7 @@ namespace EasyAzure.WindowsAzure
         public void UpgradeDeploymentByName(string HostName, string DeploymentName, bool IsAutomatic, string UpgradeDeploymentPackageUrl, string Configuration, string Label, string RoleToUpgrade, out string RequestID)
         {
             string URL = null;
-            XmlDocument XmlUpgradeDeploymentName = null;
+            XmlDocument XmlUpgradeDeployment = null;
             XmlNamespaceManager NameSpaceMgr = null;
 
             if (string.IsNullOrEmpty(DeploymentName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_NAME_IS_REQUIRED", "Deployment Name is required.");
@@ -496,14 +496,14 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(Label)) throw new WAException(ERROR_CODE.ERROR_LABEL_IS_REQUIRED, "ERROR_LABEL_IS_REQUIRED", "Label is required.");
             if (Label.Length > 100) throw new WAException(ERROR_CODE.ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS, "ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS", "Label length cannot over 100 characters.");
 
-            //**************-----------------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/?comp=upgrade
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/?comp=upgrade
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deployments/{2}/?comp=upgrade", this._subscriptionID, HostName, DeploymentName);
 
-            XmlUpgradeDeploymentName = new XmlDocument();
+            XmlUpgradeDeployment = new XmlDocument();
 
             // Element order in this template is the order sent. The RoleToUpgrade node may be
             // removed further down.
-            XmlUpgradeDeploymentName.LoadXml(
+            XmlUpgradeDeployment.LoadXml(
                        "<?xml version='1.0' encoding='utf-8'?>\r\n"
                      + "                <UpgradeDeployment xmlns='http://schemas.microsoft.com/windowsazure'>\r\n"
                      + "                  <Mode></Mode>\r\n"
@@ -513,26 +513,26 @@ namespace EasyAzure.WindowsAzure
                      + "                  <RoleToUpgrade></RoleToUpgrade>\r\n"
                      + "                </UpgradeDeployment>");
 
-            NameSpaceMgr = new XmlNamespaceManager(XmlUpgradeDeploymentName.NameTable);
+            NameSpaceMgr = new XmlNamespaceManager(XmlUpgradeDeployment.NameTable);
             NameSpaceMgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
 
             // IsAutomatic maps to Mode "auto"; false maps to "manual". With manual mode, the
             // upgrade domains are then advanced with the WalkUpgradeDomain calls.
-            XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:Mode", NameSpaceMgr).InnerText = IsAutomatic ? "auto" : "manual";
-            XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:PackageUrl", NameSpaceMgr).InnerText = UpgradeDeploymentPackageUrl;
+            XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:Mode", NameSpaceMgr).InnerText = IsAutomatic ? "auto" : "manual";
+            XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:PackageUrl", NameSpaceMgr).InnerText = UpgradeDeploymentPackageUrl;
             // Configuration text is UTF-8 encoded, then Base64-encoded, the same as in the
             // change-configuration calls.
-            XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:Configuration", NameSpaceMgr).InnerText = Convert.ToBase64String(Encoding.UTF8.GetBytes(Configuration));
-            XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:Label", NameSpaceMgr).InnerText = Convert.ToBase64String(Encoding.UTF8.GetBytes(Label));
+            XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:Configuration", NameSpaceMgr).InnerText = Convert.ToBase64String(Encoding.UTF8.GetBytes(Configuration));
+            XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:Label", NameSpaceMgr).InnerText = Convert.ToBase64String(Encoding.UTF8.GetBytes(Label));
 
             // When no role is named, the RoleToUpgrade element is removed from the body rather
             // than sent empty.
             if (!string.IsNullOrEmpty(RoleToUpgrade))
-                XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:RoleToUpgrade", NameSpaceMgr).InnerText = RoleToUpgrade;
+                XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:RoleToUpgrade", NameSpaceMgr).InnerText = RoleToUpgrade;
             else
-                XmlUpgradeDeploymentName.DocumentElement.RemoveChild(XmlUpgradeDeploymentName.DocumentElement.SelectSingleNode("//s:UpgradeDeployment/s:RoleToUpgrade", NameSpaceMgr));
+                XmlUpgradeDeployment.DocumentElement.RemoveChild(XmlUpgradeDeployment.DocumentElement.SelectSingleNode("//s:UpgradeDeployment/s:RoleToUpgrade", NameSpaceMgr));
 
-            new Network(_managementCert).PerformHttpPostRequest(URL, ServiceVersions.Ver20101028, Encoding.UTF8.GetBytes(XmlUpgradeDeploymentName.InnerXml), out RequestID);
+            new Network(_managementCert).PerformHttpPostRequest(URL, ServiceVersions.Ver20101028, Encoding.UTF8.GetBytes(XmlUpgradeDeployment.InnerXml), out RequestID);
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace EasyAzure.WindowsAzure
         public void UpgradeDeploymentBySlot(string HostName, string DeploymentSlotName, bool IsAutomatic, string UpgradeDeploymentPackageUrl, string Configuration, string Label, string RoleToUpgrade, out string RequestID)
         {
             string URL = null;
-            XmlDocument XmlUpgradeDeploymentName = null;
+            XmlDocument XmlUpgradeDeployment = null;
             XmlNamespaceManager NameSpaceMgr = null;
 
             // The slot name is checked here, but the error code and message reused are the ones
@@ -553,12 +553,12 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(Label)) throw new WAException(ERROR_CODE.ERROR_LABEL_IS_REQUIRED, "ERROR_LABEL_IS_REQUIRED", "Label is required.");
             if (Label.Length > 100) throw new WAException(ERROR_CODE.ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS, "ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS", "Label length cannot over 100 characters.");
 
-            //***************########https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/?comp=upgrade
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/?comp=upgrade
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deploymentslots/{2}/?comp=upgrade", this._subscriptionID, HostName, DeploymentSlotName);
 
-            XmlUpgradeDeploymentName = new XmlDocument();
+            XmlUpgradeDeployment = new XmlDocument();
 
-            XmlUpgradeDeploymentName.LoadXml(
+            XmlUpgradeDeployment.LoadXml(
                        "<?xml version='1.0' encoding='utf-8'?>\r\n"
                      + "                <UpgradeDeployment xmlns='http://schemas.microsoft.com/windowsazure'>\r\n"
                      + "                  <Mode></Mode>\r\n"
@@ -568,22 +568,22 @@ namespace EasyAzure.WindowsAzure
                      + "                  <RoleToUpgrade></RoleToUpgrade>\r\n"
                      + "                </UpgradeDeployment>");
 
-            NameSpaceMgr = new XmlNamespaceManager(XmlUpgradeDeploymentName.NameTable);
+            NameSpaceMgr = new XmlNamespaceManager(XmlUpgradeDeployment.NameTable);
             NameSpaceMgr.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
 
-            XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:Mode", NameSpaceMgr).InnerText = IsAutomatic ? "auto" : "manual";
-            XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:PackageUrl", NameSpaceMgr).InnerText = UpgradeDeploymentPackageUrl;
-            XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:Configuration", NameSpaceMgr).InnerText = Convert.ToBase64String(Encoding.UTF8.GetBytes(Configuration));
-            XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:Label", NameSpaceMgr).InnerText = Convert.ToBase64String(Encoding.UTF8.GetBytes(Label));
+            XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:Mode", NameSpaceMgr).InnerText = IsAutomatic ? "auto" : "manual";
+            XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:PackageUrl", NameSpaceMgr).InnerText = UpgradeDeploymentPackageUrl;
+            XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:Configuration", NameSpaceMgr).InnerText = Convert.ToBase64String(Encoding.UTF8.GetBytes(Configuration));
+            XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:Label", NameSpaceMgr).InnerText = Convert.ToBase64String(Encoding.UTF8.GetBytes(Label));
 
             // This follows the same rule as the by-name upgrade: an empty or null RoleToUpgrade
             // removes the element from the body.
             if (!string.IsNullOrEmpty(RoleToUpgrade))
-                XmlUpgradeDeploymentName.SelectSingleNode("//s:UpgradeDeployment/s:RoleToUpgrade", NameSpaceMgr).InnerText = RoleToUpgrade;
+                XmlUpgradeDeployment.SelectSingleNode("//s:UpgradeDeployment/s:RoleToUpgrade", NameSpaceMgr).InnerText = RoleToUpgrade;
             else
-                XmlUpgradeDeploymentName.DocumentElement.RemoveChild(XmlUpgradeDeploymentName.DocumentElement.SelectSingleNode("//s:UpgradeDeployment/s:RoleToUpgrade", NameSpaceMgr));
+                XmlUpgradeDeployment.DocumentElement.RemoveChild(XmlUpgradeDeployment.DocumentElement.SelectSingleNode("//s:UpgradeDeployment/s:RoleToUpgrade", NameSpaceMgr));
 
-            new Network(_managementCert).PerformHttpPostRequest(URL, ServiceVersions.Ver20101028, Encoding.UTF8.GetBytes(XmlUpgradeDeploymentName.InnerXml), out RequestID);
+            new Network(_managementCert).PerformHttpPostRequest(URL, ServiceVersions.Ver20101028, Encoding.UTF8.GetBytes(XmlUpgradeDeployment.InnerXml), out RequestID);
         }
 
         /// <summary>
@@ -598,7 +598,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_NAME_IS_REQUIRED", "Deployment Name is required.");
             if (string.IsNullOrEmpty(UpdateDomainID)) throw new WAException(ERROR_CODE.ERROR_UPGRADE_DOMAIN_ID_REQUIRED, "ERROR_UPGRADE_DOMAIN_ID_REQUIRED", "Upgrade Domain ID is required.");
 
-            //********-------------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/?comp=walkupgradedomain
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/?comp=walkupgradedomain
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deployments/{2}/?comp=walkupgradedomain", this._subscriptionID, HostName, DeploymentName);
 
             XmlWalkUpgradeDomain = new XmlDocument();
@@ -631,7 +631,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentSlotName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED", "Deployment Slot Name is required.");
             if (string.IsNullOrEmpty(UpdateDomainID)) throw new WAException(ERROR_CODE.ERROR_UPGRADE_DOMAIN_ID_REQUIRED, "ERROR_UPGRADE_DOMAIN_ID_REQUIRED", "Upgrade Domain ID is required.");
 
-            //*********#########https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/?comp=walkupgradedomain
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/?comp=walkupgradedomain
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deploymentslots/{2}/?comp=walkupgradedomain", this._subscriptionID, HostName, DeploymentSlotName);
 
             XmlWalkUpgradeDomain = new XmlDocument();
@@ -663,7 +663,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_NAME_IS_REQUIRED", "Deployment Name is required.");
             if (string.IsNullOrEmpty(RoleInstanceName)) throw new WAException(ERROR_CODE.ERROR_ROLE_INSTANCE_NAME_REQUIRED, "ERROR_ROLE_INSTANCE_NAME_REQUIRED", "Role Instance Name is required.");
 
-            //**********----------https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/roleinstances/<role-instance-name>?comp=reboot
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/roleinstances/<role-instance-name>?comp=reboot
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deployments/{2}/roleinstances/{3}?comp=reboot", this._subscriptionID, HostName, DeploymentName, RoleInstanceName);
 
             // Reboot carries no request body; the operation is selected by the comp=reboot query
@@ -681,7 +681,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentSlotName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED", "Deployment Slot Name is required.");
             if (string.IsNullOrEmpty(RoleInstanceName)) throw new WAException(ERROR_CODE.ERROR_ROLE_INSTANCE_NAME_REQUIRED, "ERROR_ROLE_INSTANCE_NAME_REQUIRED", "Role Instance Name is required.");
 
-            //------###########https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/roleinstances/<role-instance-name>?comp=reboot
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/roleinstances/<role-instance-name>?comp=reboot
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deploymentslots/{2}/roleinstances/{3}?comp=reboot", this._subscriptionID, HostName, DeploymentSlotName, RoleInstanceName);
 
             // There is no body here either; slot and role instance are both taken from the path.
@@ -698,7 +698,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_NAME_IS_REQUIRED", "Deployment Name is required.");
             if (string.IsNullOrEmpty(RoleInstanceName)) throw new WAException(ERROR_CODE.ERROR_ROLE_INSTANCE_NAME_REQUIRED, "ERROR_ROLE_INSTANCE_NAME_REQUIRED", "Role Instance Name is required.");
 
-            //*********#############https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/roleinstances/<role-instance-name>?comp=reimage
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deployments/<deployment-name>/roleinstances/<role-instance-name>?comp=reimage
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deployments/{2}/roleinstances/{3}?comp=reimage", this._subscriptionID, HostName, DeploymentName, RoleInstanceName);
 
             // Reimage is the same call shape as reboot, with only the comp value changed to
@@ -716,7 +716,7 @@ namespace EasyAzure.WindowsAzure
             if (string.IsNullOrEmpty(DeploymentSlotName)) throw new WAException(ERROR_CODE.ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED, "ERROR_DEPLOYMENT_SLOT_NAME_IS_REQUIRED", "Deployment Slot Name is required.");
             if (string.IsNullOrEmpty(RoleInstanceName)) throw new WAException(ERROR_CODE.ERROR_ROLE_INSTANCE_NAME_REQUIRED, "ERROR_ROLE_INSTANCE_NAME_REQUIRED", "Role Instance Name is required.");
 
-            //**************############https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/roleinstances/<role-instance-name>?comp=reimage
+            // https://management.core.windows.net/<subscription-id>/services/hostedservices/<service-name>/deploymentslots/<deployment-slot>/roleinstances/<role-instance-name>?comp=reimage
             URL = String.Format("https://management.core.windows.net/{0}/services/hostedservices/{1}/deploymentslots/{2}/roleinstances/{3}?comp=reimage", this._subscriptionID, HostName, DeploymentSlotName, RoleInstanceName);
 
             // There is no body; comp=reimage in the query selects the operation.

@@ -87,8 +87,8 @@ namespace EasyAzure.WindowsAzure
         /// <returns>Storage account key, in XML format</returns>
         public string RegenerateStorageAccountPrimaryKey(string StorageServiceName, out string RequestID)
         {
-            // true selects the "Primary" key type in RegenerateStorageAccount.
-            return RegenerateStorageAccount(StorageServiceName, true, out RequestID);
+            // true selects the "Primary" key type in RegenerateStorageAccountKey.
+            return RegenerateStorageAccountKey(StorageServiceName, true, out RequestID);
         }
 
         /// <summary>
@@ -99,14 +99,14 @@ namespace EasyAzure.WindowsAzure
         /// <returns>Storage account key, in XML format</returns>
         public string RegenerateStorageAccountSecondaryKey(string StorageServiceName, out string RequestID)
         {
-            // false selects the "Secondary" key type in RegenerateStorageAccount.
-            return RegenerateStorageAccount(StorageServiceName, false, out RequestID);
+            // false selects the "Secondary" key type in RegenerateStorageAccountKey.
+            return RegenerateStorageAccountKey(StorageServiceName, false, out RequestID);
         }
 
         /// <summary>
-        /// GenerateKeyType true means Primary and false means Secondary; there is no third choice.
+        /// IsPrimaryKey true means Primary and false means Secondary; there is no third choice.
         /// </summary>
-        private string RegenerateStorageAccount(string StorageServiceName, bool GenerateKeyType, out string RequestID)
+        private string RegenerateStorageAccountKey(string StorageServiceName, bool IsPrimaryKey, out string RequestID)
         {
             // The action=regenerate query turns this keys URI into a POST operation instead of the
             // GET used by GetStorageAccountKeys.
@@ -129,7 +129,7 @@ namespace EasyAzure.WindowsAzure
 
             // Setting InnerText escapes the value. Only the two literals "Primary" or "Secondary"
             // are written here.
-            xd.DocumentElement.SelectSingleNode("//s:RegenerateKeys/s:KeyType", nsmgr).InnerText= GenerateKeyType?"Primary":"Secondary";
+            xd.DocumentElement.SelectSingleNode("//s:RegenerateKeys/s:KeyType", nsmgr).InnerText= IsPrimaryKey?"Primary":"Secondary";
 
 
             Network nw = new Network(_managementCert);
@@ -169,20 +169,18 @@ namespace EasyAzure.WindowsAzure
             // empty the request is rejected before any network call.
             if (string.IsNullOrEmpty(Location) && string.IsNullOrEmpty(AffinityGroup))
             {
-                WAException ex = new WAException(0, 
+                throw new WAException(ERROR_CODE.ERROR_AFFINITY_GROUP_IS_REQUIRED_WHEN_LOCATION_IS_EMPTY,
                     "ERROR_AFFINITY_GROUP_IS_REQUIRED_WHEN_LOCATION_IS_EMPTY",
                     "Affinity Group is required when location is empty.");
-                throw ex;
             }
 
             // This has the same condition as the check above, so that earlier check always throws
             // first.
             if (string.IsNullOrEmpty(AffinityGroup) && string.IsNullOrEmpty(Location))
             {
-                WAException ex = new WAException(0, 
+                throw new WAException(ERROR_CODE.ERROR_LOCATION_IS_REQUIRED_WHEN_AFFINITY_GROUP_IS_EMPTY,
                     "ERROR_LOCATION_IS_REQUIRED_WHEN_AFFINITY_GROUP_IS_EMPTY",
                     "Location is required when Affinity Group is empty.");
-                throw ex;
             }
 
             // Label must not be null because its Length is read directly. 100 characters is
@@ -190,19 +188,17 @@ namespace EasyAzure.WindowsAzure
             // later.
             if (Label.Length > 100)
             {
-                WAException ex = new WAException(0,
+                throw new WAException(ERROR_CODE.ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS,
                     "ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS",
                     "Label length cannot over 100 characters.");
-                throw ex;
             }
 
             // Description must not be null. 1024 characters is allowed; 1025 throws.
             if (Description.Length > 1024)
             {
-                WAException ex = new WAException(0,
+                throw new WAException(ERROR_CODE.ERROR_DESCRIPTION_LENGTH_IS_OVER_1024_CHARACTERS,
                     "ERROR_DESCRIPTION_LENGTH_IS_OVER_1024_CHARACTERS",
                     "Description length cannot over 1024 characters.");
-                throw ex;
             }
             
             // Creation posts to the collection URI; the new account's name travels in the body,
@@ -281,18 +277,16 @@ namespace EasyAzure.WindowsAzure
             // This repeats the CreateAccount limits. Both Label and Description must be non-null.
             if (Label.Length > 100)
             {
-                WAException ex = new WAException(0,
+                throw new WAException(ERROR_CODE.ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS,
                     "ERROR_LABEL_LENGTH_IS_OVER_100_CHARACTERS",
                     "Label length cannot over 100 characters.");
-                throw ex;
             }
 
             if (Description.Length > 1024)
             {
-                WAException ex = new WAException(0,
+                throw new WAException(ERROR_CODE.ERROR_DESCRIPTION_LENGTH_IS_OVER_1024_CHARACTERS,
                     "ERROR_DESCRIPTION_LENGTH_IS_OVER_1024_CHARACTERS",
                     "Description length cannot over 1024 characters.");
-                throw ex;
             }
 
             string uri = string.Format("https://management.core.windows.net/{0}/services/storageservices/{1}",
