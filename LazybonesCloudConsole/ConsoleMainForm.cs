@@ -386,8 +386,8 @@ namespace LazybonesCloudConsole
             XmlNamespaceManager nsmgr = null;
             
             // A non-empty ManagementURLPrefix switches the server listing to the ListServersViaRP
-            // call. The namespace bound at 1385 must match whichever branch runs here, or the
-            // XPath at 1392 finds no servers.
+            // call. The namespace bound below must match whichever branch runs here, or the
+            // server XPath finds no servers.
             if (!string.IsNullOrEmpty(Global.ManagementURLPrefix))
                 xmldoc = EasyAzure.Core.Helper.ConvertXmlToDoucmentObject(Global.ServiceContext.SQLAzureService.ListServersViaRP(out _requestID));
             else
@@ -409,7 +409,7 @@ namespace LazybonesCloudConsole
             nsmgr = new XmlNamespaceManager(xmldoc.NameTable);
 
             // The two listing calls answer in different XML namespaces. Keep this condition
-            // identical to the one at 1369.
+            // identical to the one above.
             if (!string.IsNullOrEmpty(Global.ManagementURLPrefix))
                 nsmgr.AddNamespace("s", "http://schemas.microsoft.com/sqlazure/2010/12/");
             else
@@ -440,7 +440,7 @@ namespace LazybonesCloudConsole
                     Global.SqlAzureServerPasswords.Add(serverEnt.ServerName, null);
 
                 // The admin password is asked for only once per server per run. If the dialog is
-                // cancelled the entry stays null, so 1429 skips enumeration and the server shows
+                // cancelled the entry stays null, so enumeration is skipped and the server shows
                 // empty Databases and Logins nodes.
                 if (string.IsNullOrEmpty(Global.SqlAzureServerPasswords[serverEnt.ServerName]))
                     using (SqlAzureAdminPassword dlg = new SqlAzureAdminPassword(serverEnt.ServerName, serverEnt.AdminLoginName))
@@ -645,8 +645,8 @@ namespace LazybonesCloudConsole
 
             // Create a new entry for storage utility and connect 
             _storageUtility = new WAStorageUtility((cboStorageAccounts.SelectedItem as ListItem).Name, (cboStorageAccounts.SelectedItem as ListItem).Value);
-            // These cases must match the lowercase values added to cboStorageType at 1062 and
-            // 1063.
+            // These cases must match the lowercase values added to cboStorageType in
+            // ConsoleMainForm_Load.
             switch ((cboStorageType.SelectedItem as ListItem).Value)
             {
                 case "blob": LoadBlobStorages(); break;
@@ -689,8 +689,8 @@ namespace LazybonesCloudConsole
                     // selected node's Tag back to CloudBlobContainer.
                     node.Tag = container;
 
-                    // The "$root" container is detected case-insensitively so that 1677 can
-                    // disable New Root once it exists.
+                    // The "$root" container is detected case-insensitively so that New Root is
+                    // disabled once it exists.
                     if (container.Name.ToLower() == "$root") rootFlag = true;
 
                     // Retreive BLOB items 
@@ -707,7 +707,7 @@ namespace LazybonesCloudConsole
                                 CloudBlob blob = blobitem as CloudBlob;
 
                                 // Only the last URI segment, URL-decoded, is shown. The full Uri
-                                // stays on the tagged blob for deletion at 2018.
+                                // stays on the tagged blob for Delete File.
                                 TreeNode subnode = new TreeNode(HttpUtility.UrlDecode(Path.GetFileName(blob.Uri.AbsolutePath)));
                                 subnode.Tag = blob;
                                 node.Nodes.Add(subnode);
@@ -925,7 +925,7 @@ namespace LazybonesCloudConsole
         {
             // Find where the server is
             TreeNode node = tvSqlAzure.SelectedNode;
-            // Run SQL is enabled only for database nodes at 1545, so Tag is expected to be a
+            // Run SQL is enabled only for database nodes, so Tag is expected to be a
             // SqlAzureDatabase here. The name is read before node moves up to the server.
             string strDBName = (node.Tag as SqlAzureDatabase).DatabaseName;
             while (true)
@@ -945,8 +945,8 @@ namespace LazybonesCloudConsole
             }
             SqlAzureServer server = node.Tag as SqlAzureServer;
 
-            using (SqlAzureRunSQLForm frmNewLogin = new SqlAzureRunSQLForm(server.ServerName, server.AdminLoginName,  Global.SqlAzureServerPasswords[server.ServerName], strDBName))
-                frmNewLogin.ShowDialog();
+            using (SqlAzureRunSQLForm frmRunSQL = new SqlAzureRunSQLForm(server.ServerName, server.AdminLoginName,  Global.SqlAzureServerPasswords[server.ServerName], strDBName))
+                frmRunSQL.ShowDialog();
         }
 
         private void cmdCreateHosting_Click(object sender, EventArgs e)

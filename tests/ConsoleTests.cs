@@ -101,7 +101,7 @@ namespace Tests
 
             List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting"), f =>
             {
-                Ui.Text(f, "txtStorageName", name);
+                Ui.Text(f, "txtServiceName", name);
                 Ui.Text(f, "txtLabel", "C5 label");
                 Ui.Field<RadioButton>(f, "optLocation").Checked = true;
                 Ui.Click(f, "cmdOK");
@@ -119,7 +119,7 @@ namespace Tests
 
             List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting"), f =>
             {
-                Ui.Text(f, "txtStorageName", name);
+                Ui.Text(f, "txtServiceName", name);
                 Ui.Click(f, "cmdOK");
                 f.DialogResult = DialogResult.Cancel;
             });
@@ -458,7 +458,7 @@ namespace Tests
 
             Ui.Run(() => Ui.Click(main, "cmdCreateStorage"), f =>
             {
-                Ui.Text(f, "txtStorageName", name);
+                Ui.Text(f, "txtServiceName", name);
                 Ui.Text(f, "txtLabel", "C10 label");
                 Ui.Field<RadioButton>(f, "optAffinityGroup").Checked = true;
                 Ui.Click(f, "cmdOK");

@@ -16,7 +16,7 @@ namespace LazybonesCloudConsole.Dialogs
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label3;
-        protected System.Windows.Forms.TextBox txtStorageName;
+        protected System.Windows.Forms.TextBox txtServiceName;
         protected System.Windows.Forms.TextBox txtLabel;
         protected System.Windows.Forms.TextBox txtDescription;
         protected System.Windows.Forms.RadioButton optLocation;
@@ -50,7 +50,7 @@ namespace LazybonesCloudConsole.Dialogs
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
             this.label3 = new System.Windows.Forms.Label();
-            this.txtStorageName = new System.Windows.Forms.TextBox();
+            this.txtServiceName = new System.Windows.Forms.TextBox();
             this.txtLabel = new System.Windows.Forms.TextBox();
             this.txtDescription = new System.Windows.Forms.TextBox();
             this.optLocation = new System.Windows.Forms.RadioButton();
@@ -70,12 +70,12 @@ namespace LazybonesCloudConsole.Dialogs
             this.label1.TabIndex = 0;
             this.label1.Text = "Name:";
             // 
-            // txtStorageName
+            // txtServiceName
             // 
-            this.txtStorageName.Location = new System.Drawing.Point(160, 24);
-            this.txtStorageName.Name = "txtStorageName";
-            this.txtStorageName.Size = new System.Drawing.Size(280, 22);
-            this.txtStorageName.TabIndex = 1;
+            this.txtServiceName.Location = new System.Drawing.Point(160, 24);
+            this.txtServiceName.Name = "txtServiceName";
+            this.txtServiceName.Size = new System.Drawing.Size(280, 22);
+            this.txtServiceName.TabIndex = 1;
             // 
             // label2
             // 
@@ -186,7 +186,7 @@ namespace LazybonesCloudConsole.Dialogs
             this.Controls.Add(this.label3);
             this.Controls.Add(this.txtLabel);
             this.Controls.Add(this.label2);
-            this.Controls.Add(this.txtStorageName);
+            this.Controls.Add(this.txtServiceName);
             this.Controls.Add(this.label1);
             this.Font = new System.Drawing.Font("Verdana", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;

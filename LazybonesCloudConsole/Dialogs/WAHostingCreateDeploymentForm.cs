@@ -200,7 +200,6 @@ namespace LazybonesCloudConsole.Dialogs
         /// </summary>
         private void bwDeployProgress_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Exception ex = e.Error;
             if (e.Error == null)
             {
                 bool State = Convert.ToBoolean(e.Result);
@@ -222,7 +221,7 @@ namespace LazybonesCloudConsole.Dialogs
             }
             else
             {
-                MessageBox.Show(string.Format("Deployment can't completed because: {0}", ex.Message),
+                MessageBox.Show(string.Format("Deployment can't completed because: {0}", e.Error.Message),
                         "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 cmdOK.Enabled = cmdCancel.Enabled = true;
                 groupBox1.Enabled = groupBox2.Enabled = groupBox3.Enabled = true;

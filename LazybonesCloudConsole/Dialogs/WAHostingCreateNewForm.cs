@@ -35,10 +35,10 @@ namespace LazybonesCloudConsole.Dialogs
         {
             try
             {
-                // txtStorageName supplies the hosted service name here. Exactly one of location
+                // txtServiceName supplies the hosted service name here. Exactly one of location
                 // and affinity group is sent, and the checked option's combo box must have a
                 // selection.
-                Global.ServiceContext.HostingService.CreateHost(this.txtStorageName.Text, this.txtLabel.Text, this.txtDescription.Text, this.optLocation.Checked ? ((cboLocation.SelectedItem as ListItem).Value) : null, this.optAffinityGroup.Checked ? ((cboAffinityGroup.SelectedItem as ListItem).Value) : null, out _requestID);
+                Global.ServiceContext.HostingService.CreateHost(this.txtServiceName.Text, this.txtLabel.Text, this.txtDescription.Text, this.optLocation.Checked ? ((cboLocation.SelectedItem as ListItem).Value) : null, this.optAffinityGroup.Checked ? ((cboAffinityGroup.SelectedItem as ListItem).Value) : null, out _requestID);
 
                 // The tracking form needs the request ID that CreateHost wrote, so it must come
                 // after that call.

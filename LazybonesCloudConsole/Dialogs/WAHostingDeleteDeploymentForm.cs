@@ -273,11 +273,11 @@ namespace LazybonesCloudConsole.Dialogs
             // timeout, so it waits as long as the service reports InProgress.
             while (true)
             {
-                string status = null;
+                string requestID = null;
                 string trackDoc = null;
 
                 // _requestID now holds the ID written by the suspend call.
-                trackDoc = Global.ServiceContext.TrackingStateService.GetOperationStatus(_requestID, out status);
+                trackDoc = Global.ServiceContext.TrackingStateService.GetOperationStatus(_requestID, out requestID);
                 xDoc.LoadXml(trackDoc);
                 ns = new XmlNamespaceManager(xDoc.NameTable);
                 ns.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
@@ -308,11 +308,11 @@ namespace LazybonesCloudConsole.Dialogs
 
             while (true)
             {
-                string status = null;
+                string requestID = null;
                 string trackDoc = null;
 
                 // _requestID now holds the ID written by the delete call.
-                trackDoc = Global.ServiceContext.TrackingStateService.GetOperationStatus(_requestID, out status);
+                trackDoc = Global.ServiceContext.TrackingStateService.GetOperationStatus(_requestID, out requestID);
                 xDoc.LoadXml(trackDoc);
                 ns = new XmlNamespaceManager(xDoc.NameTable);
                 ns.AddNamespace("s", "http://schemas.microsoft.com/windowsazure");
@@ -339,7 +339,6 @@ namespace LazybonesCloudConsole.Dialogs
         /// </summary>
         private void bwDeploymentDeletion_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Exception error = e.Error;
             // Reading e.Result while e.Error is set throws, so Error is checked first. A failed
             // operation arrives here as the WAException thrown in DoWork.
             if (e.Error == null)
@@ -360,7 +359,7 @@ namespace LazybonesCloudConsole.Dialogs
             {
                 // The buttons are re-enabled so the user can retry or close, and the progress
                 // panel is hidden.
-                MessageBox.Show(String.Format("Deployment can't completed because: {0}", error.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(String.Format("Deployment can't completed because: {0}", e.Error.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 cmdOK.Enabled = cmdCancel.Enabled = true;
                 panelProgress.Visible = false;
             }

@@ -38,7 +38,7 @@ namespace LazybonesCloudConsole.Dialogs
                 // Exactly one of location and affinity group is sent; the other is null, depending
                 // on which option is checked. The checked option's combo box must have a
                 // selection, because its SelectedItem is dereferenced.
-                Global.ServiceContext.StorageService.CreateAccount(this.txtStorageName.Text, this.txtLabel.Text, this.txtDescription.Text, this.optLocation.Checked ? ((cboLocation.SelectedItem as ListItem).Value) : null, this.optAffinityGroup.Checked ? ((cboAffinityGroup.SelectedItem as ListItem).Value) : null, out _requestID);
+                Global.ServiceContext.StorageService.CreateAccount(this.txtServiceName.Text, this.txtLabel.Text, this.txtDescription.Text, this.optLocation.Checked ? ((cboLocation.SelectedItem as ListItem).Value) : null, this.optAffinityGroup.Checked ? ((cboAffinityGroup.SelectedItem as ListItem).Value) : null, out _requestID);
 
                 // The tracking form needs the request ID that CreateAccount wrote, so it must come
                 // after that call.

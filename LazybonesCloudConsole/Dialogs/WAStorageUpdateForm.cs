@@ -38,8 +38,8 @@ namespace LazybonesCloudConsole.Dialogs
             _serviceName = ServiceName;
 
             this.Text = "Edit Storage Account";
-            this.txtStorageName.Text = _serviceName;
-            this.txtStorageName.Enabled = false;
+            this.txtServiceName.Text = _serviceName;
+            this.txtServiceName.Enabled = false;
 
             // Placement is only shown here. UpdateAccount receives only the label and the
             // description, so location and affinity group stay disabled.
@@ -100,15 +100,13 @@ namespace LazybonesCloudConsole.Dialogs
             this.txtLabel.Text = Encoding.UTF8.GetString(Convert.FromBase64String(xDoc.DocumentElement.SelectSingleNode("//s:StorageService/s:StorageServiceProperties/s:Label", ns).InnerText));
             this.txtDescription.Text = xDoc.DocumentElement.SelectSingleNode("//s:StorageService/s:StorageServiceProperties/s:Description", ns).InnerText;
 
-            ListItem item;
             // Location is checked first, so it wins when both elements exist. If neither exists,
             // both options keep their defaults. If no item's Value matches, the option is still
             // checked but the selection is left as it was.
             if (xDoc.DocumentElement.SelectSingleNode("//s:StorageService/s:StorageServiceProperties/s:Location", ns) != null)
             {
-                foreach (object obj in this.cboLocation.Items)
+                foreach (ListItem item in this.cboLocation.Items)
                 {
-                    item = (ListItem)obj;
                     if (item.Value == xDoc.DocumentElement.SelectSingleNode("//s:StorageService/s:StorageServiceProperties/s:Location", ns).InnerText)
                     {
                         this.cboLocation.SelectedItem = item;
@@ -120,9 +118,8 @@ namespace LazybonesCloudConsole.Dialogs
             }
             else if (xDoc.DocumentElement.SelectSingleNode("//s:StorageService/s:StorageServiceProperties/s:AffinityGroup", ns) != null)
             {
-                foreach (object obj in this.cboAffinityGroup.Items)
+                foreach (ListItem item in this.cboAffinityGroup.Items)
                 {
-                    item = (ListItem)obj;
                     if (item.Value == xDoc.DocumentElement.SelectSingleNode("//s:StorageService/s:StorageServiceProperties/s:AffinityGroup", ns).InnerText)
                     {
                         this.cboAffinityGroup.SelectedItem = item;

@@ -178,7 +178,7 @@ namespace LazybonesCloudConsole.TypeEditors
             this.Name = "SqlAzureServerFirewallTypeEditor";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "SQL Azure Server Firewall";
-            this.Load += new System.EventHandler(this.SqlAzureServerFirewallTypeEditor_Load);
+            this.Load += new System.EventHandler(this.SqlAzureServerFirewallEditor_Load);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -246,7 +246,7 @@ namespace LazybonesCloudConsole.TypeEditors
             this.cmdDeleteRule.Enabled = (this.lvFirewallRules.SelectedItems.Count > 0);
         }
 
-        private void SqlAzureServerFirewallTypeEditor_Load(object sender, EventArgs e)
+        private void SqlAzureServerFirewallEditor_Load(object sender, EventArgs e)
         {
             // In the designer, no service call or list load is made.
             if (this.DesignMode)
