@@ -97,25 +97,25 @@ namespace Tests
         public void NewHosting_CreatesTheServiceAndListsIt()
         {
             ConsoleMainForm main = Ui.Loaded();
-            string name = NewName("c5");
+            string name = NewName("hosting");
 
             List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting"), f =>
             {
                 Ui.Text(f, "txtServiceName", name);
-                Ui.Text(f, "txtLabel", "C5 label");
+                Ui.Text(f, "txtLabel", "Hosting label");
                 Ui.Field<RadioButton>(f, "optLocation").Checked = true;
                 Ui.Click(f, "cmdOK");
             });
 
             Assert.True(HostExists(name), string.Join("\n", shown));
-            Assert.Equal("C5 label", (Ui.Select(main, "tvHosting", "Hosting Services", name).Tag as HostedService).Label);
+            Assert.Equal("Hosting label", (Ui.Select(main, "tvHosting", "Hosting Services", name).Tag as HostedService).Label);
         }
 
         [Fact]
         public void NewHosting_WithNeitherLocationNorAffinityGroupShowsTheError()
         {
             ConsoleMainForm main = Ui.Loaded();
-            string name = NewName("c5");
+            string name = NewName("hosting");
 
             List<string> shown = Ui.Run(() => Ui.Click(main, "cmdCreateHosting"), f =>
             {
@@ -132,7 +132,7 @@ namespace Tests
         public void DeleteHosting_DeletesTheSelectedService()
         {
             ConsoleMainForm main = Ui.Loaded();
-            string name = NewName("c6");
+            string name = NewName("hosting");
             Global.ServiceContext.HostingService.CreateHost(name, name, "", null, "lazy-group", out _rid);
             Ui.Run(() => Ui.Click(main, "cmdLoadSubscription"));
 
@@ -152,7 +152,7 @@ namespace Tests
         public void CreateDeployment_UploadsLocalFilesAndDeploysThem()
         {
             ConsoleMainForm main = Ui.Loaded();
-            string name = NewName("c7");
+            string name = NewName("deploy");
             Global.ServiceContext.HostingService.CreateHost(name, name, "", "Anywhere US", null, out _rid);
             Ui.Run(() => Ui.Click(main, "cmdLoadSubscription"));
             string package = Path.Combine(Environment.CurrentDirectory, "app.cspkg");
@@ -223,7 +223,7 @@ namespace Tests
         public void StorageGo_ListsContainersDirectoriesAndBlobs()
         {
             ConsoleMainForm main = Ui.Loaded();
-            string container = NewName("c11");
+            string container = NewName("blobs");
             Storage().CreateBlobContainer(container);
             Storage().StorageAccount.CreateCloudBlobClient().GetContainerReference(container).GetBlockBlobReference("logs/day one.txt").UploadByteArray(new byte[] { 1 });
 
@@ -241,7 +241,7 @@ namespace Tests
         public void BlobCommands_CreateAndDeleteContainersAndFiles()
         {
             ConsoleMainForm main = Ui.Loaded();
-            string container = NewName("c12");
+            string container = NewName("blobs");
             string file = Path.Combine(Environment.CurrentDirectory, "upload.txt");
             File.WriteAllText(file, "uploaded");
             LoadStorage(main, "blob");
@@ -324,14 +324,14 @@ namespace Tests
                     f.DialogResult = DialogResult.Cancel;
                     return;
                 }
-                Ui.Text(f, "txtAdminLogin", "c13admin");
-                Ui.Text(f, "txtPassword", "C13#Strong1");
-                Ui.Text(f, "txtConfirmPassword", "C13#Strong1");
+                Ui.Text(f, "txtAdminLogin", "newadmin");
+                Ui.Text(f, "txtPassword", "Admin#Strong1");
+                Ui.Text(f, "txtConfirmPassword", "Admin#Strong1");
                 Ui.Click(f, "cmdOK");
             });
 
             string server = shown[0].Split('"')[1];
-            Assert.Equal("c13admin", (Ui.Select(main, "tvSqlAzure", "SQL Azure", server).Tag as SqlAzureServer).AdminLoginName);
+            Assert.Equal("newadmin", (Ui.Select(main, "tvSqlAzure", "SQL Azure", server).Tag as SqlAzureServer).AdminLoginName);
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ namespace Tests
         {
             ConsoleMainForm main = Ui.Loaded();
             SqlAzureServer server = Ui.Select(main, "tvSqlAzure", "SQL Azure", "lzsqlsrv01").Tag as SqlAzureServer;
-            string rule = NewName("c13");
+            string rule = NewName("rule");
             string[] listed = null, added = null, deleted = null;
 
             Edit(server, "FirewallRules", f =>
@@ -429,7 +429,7 @@ namespace Tests
         {
             ConsoleMainForm main = Ui.Loaded();
             string requestID = null;
-            string server = Global.ServiceContext.SQLAzureService.Create("c13admin", "C13#Strong1", "North Europe", out requestID);
+            string server = Global.ServiceContext.SQLAzureService.Create("newadmin", "Admin#Strong1", "North Europe", out requestID);
             Ui.Run(() => Ui.Click(main, "cmdLoadSubscription"));
             SqlAzureServer entity = Ui.Select(main, "tvSqlAzure", "SQL Azure", server).Tag as SqlAzureServer;
             Assert.True(TypeDescriptor.GetProperties(entity)["Password"].Attributes.Contains(PasswordPropertyTextAttribute.Yes));
@@ -441,25 +441,25 @@ namespace Tests
             });
             List<string> reset = Edit(entity, "Password", f =>
             {
-                Ui.Text(f, "txtPassword", "C13#Renewed2");
+                Ui.Text(f, "txtPassword", "Admin#Renewed2");
                 Ui.Click(f, "cmdOK");
             });
 
             Assert.StartsWith("Error: Administrator password cannot be reset because:", Assert.Single(weak));
             Assert.Equal(new[] { "Completed: Administrator password is reset successfully." }, reset);
-            Assert.Equal("C13#Renewed2", Global.SqlAzureServerPasswords[server]);
+            Assert.Equal("Admin#Renewed2", Global.SqlAzureServerPasswords[server]);
         }
 
         [Fact]
         public void StorageAccounts_AreCreatedAndEditedFromTheHostingTab()
         {
             ConsoleMainForm main = Ui.Loaded();
-            string name = NewName("c10");
+            string name = NewName("store");
 
             Ui.Run(() => Ui.Click(main, "cmdCreateStorage"), f =>
             {
                 Ui.Text(f, "txtServiceName", name);
-                Ui.Text(f, "txtLabel", "C10 label");
+                Ui.Text(f, "txtLabel", "Storage label");
                 Ui.Field<RadioButton>(f, "optAffinityGroup").Checked = true;
                 Ui.Click(f, "cmdOK");
             });
@@ -469,15 +469,15 @@ namespace Tests
             Ui.Run(() => Ui.Click(main, "cmdEditStorage"), f =>
             {
                 shownLabel = Ui.Field<TextBox>(f, "txtLabel").Text;
-                Ui.Text(f, "txtLabel", "C10 edited");
+                Ui.Text(f, "txtLabel", "Storage edited");
                 Ui.Text(f, "txtDescription", "edited from the console");
                 Ui.Click(f, "cmdOK");
             });
 
             Assert.Equal("lazy-group", created.AffinityGroup);
-            Assert.Equal("C10 label", shownLabel);
+            Assert.Equal("Storage label", shownLabel);
             StorageService edited = Ui.Select(main, "tvHosting", "Storage Services", name).Tag as StorageService;
-            Assert.Equal("C10 edited", edited.Label);
+            Assert.Equal("Storage edited", edited.Label);
             Assert.Equal("edited from the console", edited.Description);
         }
     }

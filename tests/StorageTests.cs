@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Job L12 (WAStorageUtility: BLOB containers and blob delete) against Azurite, which test.sh
+    /// WAStorageUtility (BLOB containers and blob delete) against Azurite, which test.sh
     /// starts with the accounts of stubs/storage-accounts.txt; App.config's StorageEndpoint points
     /// the storage client at it. Azurite keeps its state across tests, so each test works on a
     /// container of its own.
@@ -28,7 +28,7 @@ namespace Tests
 
         static string NewName()
         {
-            return "l12" + Guid.NewGuid().ToString("N");
+            return "blobs" + Guid.NewGuid().ToString("N");
         }
 
         bool Listed(string Name)
