@@ -431,7 +431,7 @@ namespace EasyAzure.Core
 
         #region Private Fields and Methods
 
-        private X509Certificate2 _managmentCert = null;
+        private X509Certificate2 _managementCert = null;
 
         private IWAHostingManagement _hostingManagement = null;
         private IWALocationManagement _locationManagement = null;
@@ -449,13 +449,13 @@ namespace EasyAzure.Core
         public ServiceManagementContext(string ManagementCertificateThumbprint, string SubscriptionID)
         {
             this.SubscriptionID = SubscriptionID;
-            _managmentCert = ManagementCert.GetManagementCertByThumbprint(ManagementCertificateThumbprint);
+            _managementCert = ManagementCert.GetManagementCertByThumbprint(ManagementCertificateThumbprint);
         }
 
         public ServiceManagementContext(X509Certificate2 ManagementCert, string SubscriptionID)
         {
             this.SubscriptionID = SubscriptionID;
-            _managmentCert = ManagementCert;
+            _managementCert = ManagementCert;
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace EasyAzure.Core
         public void ChangeSubscription(string ManagementCertificateThumbprint, string SubscriptionID)
         {
             this.SubscriptionID = SubscriptionID;
-            _managmentCert = ManagementCert.GetManagementCertByThumbprint(ManagementCertificateThumbprint);
+            _managementCert = ManagementCert.GetManagementCertByThumbprint(ManagementCertificateThumbprint);
             RefreshManagementProviders();
         }
 
@@ -503,7 +503,7 @@ namespace EasyAzure.Core
         public void LoadHostingManagmentProvider(IWAHostingManagement HostingManagement)
         {
             _hostingManagement = HostingManagement;
-            (_hostingManagement as IWAServiceBase).SetManagmentCert(_managmentCert);
+            (_hostingManagement as IWAServiceBase).SetManagmentCert(_managementCert);
             (_hostingManagement as IWAServiceBase).SetSubscriptionID(SubscriptionID);
         }
 
@@ -514,42 +514,42 @@ namespace EasyAzure.Core
         public void LoadLocationManagmentProvider(IWALocationManagement LocationManagement)
         {
             _locationManagement = LocationManagement;
-            (_locationManagement as IWAServiceBase).SetManagmentCert(_managmentCert);
+            (_locationManagement as IWAServiceBase).SetManagmentCert(_managementCert);
             (_locationManagement as IWAServiceBase).SetSubscriptionID(SubscriptionID);
         }
 
         public void LoadAffinityGroupManagmentProvider(IWAAffinityGroupManagement AffinityGroupManagement)
         {
             _affinityGroupManagement = AffinityGroupManagement;
-            (_affinityGroupManagement as IWAServiceBase).SetManagmentCert(_managmentCert);
+            (_affinityGroupManagement as IWAServiceBase).SetManagmentCert(_managementCert);
             (_affinityGroupManagement as IWAServiceBase).SetSubscriptionID(SubscriptionID);
         }
 
         public void LoadCertificateManagementProvider(IWACertificateManagement CertificateManagement)
         {
             _certificateManagement = CertificateManagement;
-            (_certificateManagement as IWAServiceBase).SetManagmentCert(_managmentCert);
+            (_certificateManagement as IWAServiceBase).SetManagmentCert(_managementCert);
             (_certificateManagement as IWAServiceBase).SetSubscriptionID(SubscriptionID);
         }
 
         public void LoadOSManagmentProvider(IWAOSInformation OSManagment)
         {
             _osManagement = OSManagment;
-            (_osManagement as IWAServiceBase).SetManagmentCert(_managmentCert);
+            (_osManagement as IWAServiceBase).SetManagmentCert(_managementCert);
             (_osManagement as IWAServiceBase).SetSubscriptionID(SubscriptionID);
         }
 
         public void LoadStorageManagmentProvider(IWAStorageManagement StorageManagment)
         {
             _storageManagement = StorageManagment;
-            (_storageManagement as IWAServiceBase).SetManagmentCert(_managmentCert);
+            (_storageManagement as IWAServiceBase).SetManagmentCert(_managementCert);
             (_storageManagement as IWAServiceBase).SetSubscriptionID(SubscriptionID);
         }
 
         public void LoadTrackingManagmentProvider(IWATrackingStatus TrackingManagment)
         {
             _trackingStatus = TrackingManagment;
-            (_trackingStatus as IWAServiceBase).SetManagmentCert(_managmentCert);
+            (_trackingStatus as IWAServiceBase).SetManagmentCert(_managementCert);
             (_trackingStatus as IWAServiceBase).SetSubscriptionID(SubscriptionID);
         }
 
@@ -559,7 +559,7 @@ namespace EasyAzure.Core
         public void LoadSQLAzureManagementProvider(ISQLAzureServerManagement SQLAzureManagement)
         {
             _sqlazureManagement = SQLAzureManagement;
-            (_sqlazureManagement as IWAServiceBase).SetManagmentCert(_managmentCert);
+            (_sqlazureManagement as IWAServiceBase).SetManagmentCert(_managementCert);
             (_sqlazureManagement as IWAServiceBase).SetSubscriptionID(SubscriptionID);
         }
         #endregion

@@ -426,7 +426,7 @@ namespace LazybonesCloudConsole
             this.cmdLoadStorage.TabIndex = 1;
             this.cmdLoadStorage.Text = "GO";
             this.cmdLoadStorage.UseVisualStyleBackColor = true;
-            this.cmdLoadStorage.Click += new System.EventHandler(this.cmdLoadStroage_Click);
+            this.cmdLoadStorage.Click += new System.EventHandler(this.cmdLoadStorage_Click);
             // 
             // cboStorageType
             // 

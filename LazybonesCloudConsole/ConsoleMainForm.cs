@@ -627,7 +627,7 @@ namespace LazybonesCloudConsole
         /// Once command is completed, it enables the child controls of 'BLOB Operations'
         /// </summary>
 
-        private void cmdLoadStroage_Click(object sender, EventArgs e)
+        private void cmdLoadStorage_Click(object sender, EventArgs e)
         {
             // Is any account selected?
             if (cboStorageAccounts.SelectedIndex == -1)
